@@ -88,6 +88,11 @@ public class DrillWeaponScript : SlashWeaponScript
 		}
 	}
 
+	public override void DoSlash(GameObject iTouchedGO, Vector3 iBeganPos, Vector3 iEndedPos)
+	{
+		MoveAndLook(iTouchedGO, iBeganPos, iEndedPos);
+	}
+
 	public void MoveAndLook(GameObject iTouchedGO, Vector3 iBeganPos, Vector3 iEndedPos)
 	{
 		if (bossHead == null)

@@ -1012,6 +1012,7 @@ public class IAPHandler : MonoBehaviour
 		yield return new WaitForSeconds(1);
 		Debug.Log("GH: Getting all Amazon SKU information...");
 		AmazonIAP.initiateItemDataRequest(allIAPNames);
+		StartCoroutine(RefreshAmazonUserId());
 	}
 	#endregion
 }

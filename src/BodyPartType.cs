@@ -1,0 +1,10 @@
+public enum BodyPartType
+{
+	Head,
+	Face,
+	BOSS_BODY,
+	LeftHand,
+	RightHand,
+	LeftFoot,
+	RightFoot
+}

@@ -1,0 +1,20 @@
+public enum BossExpression
+{
+	Normal,
+	Happy,
+	Laugh,
+	Surprised,
+	Ehehe,
+	Hurt,
+	Dead,
+	Cry,
+	Electrified,
+	NeedCash,
+	Hypnotised,
+	Chewing,
+	Dance1,
+	Dazzled,
+	Ouch,
+	SandInEyes,
+	Puke
+}

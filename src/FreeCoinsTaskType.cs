@@ -1,0 +1,8 @@
+public enum FreeCoinsTaskType
+{
+	facebook,
+	twitter,
+	ghWebsite,
+	checkOutGames,
+	checkOutVideos
+}

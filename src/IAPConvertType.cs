@@ -1,0 +1,6 @@
+public enum IAPConvertType
+{
+	Store,
+	FundingPanel,
+	Restore
+}

@@ -1,0 +1,7 @@
+public enum IncomeType
+{
+	None,
+	Ads,
+	IAP,
+	Crown
+}

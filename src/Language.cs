@@ -1,0 +1,6 @@
+public enum Language
+{
+	HUD_Free,
+	HUD_Offer,
+	HUD_Next
+}

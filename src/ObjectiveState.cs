@@ -1,0 +1,6 @@
+public enum ObjectiveState
+{
+	Hidden,
+	Showing,
+	Completed
+}

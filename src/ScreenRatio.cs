@@ -1,0 +1,5 @@
+public enum ScreenRatio
+{
+	iPad,
+	iPhone
+}

@@ -1,0 +1,7 @@
+public enum StageID
+{
+	Spaceship,
+	Arcade,
+	CandyShop,
+	FastFood
+}

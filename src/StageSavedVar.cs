@@ -1,0 +1,8 @@
+public enum StageSavedVar
+{
+	PlaygroundSeasawPartCollect,
+	PlaygroundTestPylonFlicked,
+	HallwayWeaponPart,
+	HallwayLastGoodBundleVersion,
+	ArcadePinBallMech
+}

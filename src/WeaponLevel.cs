@@ -1,0 +1,5 @@
+public enum WeaponLevel
+{
+	One = 0,
+	Two = 1
+}

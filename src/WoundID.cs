@@ -1,0 +1,8 @@
+public enum WoundID
+{
+	None,
+	Cut,
+	Bruise,
+	Swollen,
+	Burn
+}

@@ -1,0 +1,23 @@
+public enum eLocalizedStrings
+{
+	congratulations,
+	reward_statement_1,
+	reward_statement_2,
+	get_free_coins_1,
+	get_free_coins_2,
+	get_free_coins_3,
+	get_free_coins_4,
+	get_free_coins_5,
+	no_skip,
+	for_tommorow,
+	for_tommorow_diamonds,
+	for_tommorow_coins,
+	thank_you_for_playing,
+	last_day_1,
+	last_day_2,
+	last_day_3,
+	last_day_4,
+	video_off,
+	rategame_1,
+	rategame_2
+}

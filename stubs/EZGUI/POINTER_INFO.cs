@@ -1,0 +1,12 @@
+// Stand-in for EZ GUI's pointer information handed to input delegates.
+public struct POINTER_INFO
+{
+	public enum INPUT_EVENT
+	{
+		NO_CHANGE,
+		TAP
+	}
+
+	public INPUT_EVENT evt;
+	public IUIObject targetObj;
+}

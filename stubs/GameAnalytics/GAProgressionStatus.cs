@@ -1,0 +1,11 @@
+// Stand-in for the GameAnalytics SDK's progression status.
+namespace GameAnalyticsSDK
+{
+	public enum GAProgressionStatus
+	{
+		Undefined,
+		Start,
+		Complete,
+		Fail
+	}
+}

@@ -1,0 +1,10 @@
+// Stand-in for the GameAnalytics SDK's resource flow direction.
+namespace GameAnalyticsSDK
+{
+	public enum GAResourceFlowType
+	{
+		Undefined,
+		Source,
+		Sink
+	}
+}

@@ -1,0 +1,76 @@
+// Stand-in for the Prime31 Google billing plugin: answers through GoogleIABManager as the store would.
+// A purchase answers unpaid unless a test approved it with ApproveNextPurchaseForTest.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json;
+
+public class GoogleIAB
+{
+	private static string publicKey;
+	private static bool autoVerifySignatures = true;
+	private static bool approveNextPurchase;
+
+	// For tests only: the next purchase is paid.
+	public static void ApproveNextPurchaseForTest()
+	{
+		approveNextPurchase = true;
+	}
+
+	public static void init(string iPublicKey)
+	{
+		publicKey = iPublicKey;
+		GoogleIABManager.BillingSupported();
+	}
+
+	public static void setAutoVerifySignatures(bool iShouldVerify)
+	{
+		autoVerifySignatures = iShouldVerify;
+	}
+
+	// Prices go up by a dollar in the order the SKUs are asked for: $0.99, $1.99...
+	public static void queryInventory(string[] iSkus)
+	{
+		List<GoogleSkuInfo> skus = new List<GoogleSkuInfo>();
+		for (int i = 0; i < iSkus.Length; i++)
+		{
+			string title = iSkus[i].Substring(iSkus[i].LastIndexOf('.') + 1);
+			skus.Add(new GoogleSkuInfo { productId = iSkus[i], title = title, description = title + " (" + iSkus[i] + ")", price = "$" + (i + 0.99).ToString("0.00", CultureInfo.InvariantCulture) });
+		}
+		GoogleIABManager.QueryInventorySucceeded(new List<GooglePurchase>(), skus);
+	}
+
+	public static void purchaseProduct(string iSku, string iDeveloperPayload)
+	{
+		if (!approveNextPurchase)
+		{
+			GoogleIABManager.PurchaseFailed("unpaid");
+			return;
+		}
+		approveNextPurchase = false;
+		Dictionary<string, object> data = new Dictionary<string, object>
+		{
+			{ "orderId", "GPA." + Guid.NewGuid().ToString("N") },
+			{ "productId", iSku },
+			{ "purchaseTime", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() },
+			{ "purchaseState", 0 },
+			{ "purchaseToken", Guid.NewGuid().ToString("N") }
+		};
+		if (iDeveloperPayload != null)
+			data["developerPayload"] = iDeveloperPayload;
+		string json = JsonSerializer.Serialize(data);
+		// A digest in place of the store's RSA signature.
+		string signature = Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes(publicKey + json)));
+		GooglePurchase purchase = new GooglePurchase { orderId = (string)data["orderId"], productId = iSku, purchaseToken = (string)data["purchaseToken"], originalJson = json, signature = signature };
+		if (!autoVerifySignatures)
+			GoogleIABManager.PurchaseCompleteAwaitingVerification(json, signature);
+		GoogleIABManager.PurchaseSucceeded(purchase);
+	}
+
+	public static void consumeProduct(string iSku)
+	{
+		GoogleIABManager.ConsumePurchaseSucceeded(new GooglePurchase { productId = iSku });
+	}
+}

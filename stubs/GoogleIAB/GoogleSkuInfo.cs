@@ -1,0 +1,8 @@
+// Stand-in for the Prime31 Google billing plugin's product details.
+public class GoogleSkuInfo
+{
+	public string productId { get; set; }
+	public string title { get; set; }
+	public string price { get; set; }
+	public string description { get; set; }
+}

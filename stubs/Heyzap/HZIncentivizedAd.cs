@@ -1,0 +1,47 @@
+// Stand-in for the Heyzap SDK's incentivized (rewarded video) ad: Fetch makes one ad available, Show plays it (nothing is shown).
+namespace Heyzap
+{
+	public class HZIncentivizedAd
+	{
+		public delegate void AdDisplayListener(string adState, string adTag);
+
+		private static AdDisplayListener listener;
+		private static bool available;
+
+		public static void SetDisplayListener(AdDisplayListener iListener)
+		{
+			listener = iListener;
+		}
+
+		public static void Fetch()
+		{
+			available = HeyzapAds.started;
+			Tell(available ? "available" : "fetch_failed");
+		}
+
+		public static bool IsAvailable()
+		{
+			return available;
+		}
+
+		// A shown ad is used up; the SDK then fetches the next one.
+		public static void Show()
+		{
+			if (!available)
+			{
+				Tell("failed");
+				return;
+			}
+			available = false;
+			Tell("show");
+			Tell("hide");
+			Fetch();
+		}
+
+		private static void Tell(string iAdState)
+		{
+			if (listener != null)
+				listener(iAdState, "default");
+		}
+	}
+}
