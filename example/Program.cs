@@ -1,6 +1,20 @@
+using System;
+
+/// <summary>
+/// The console host: starts the game on a stage (Arcade, or the one named as the argument), then
+/// runs one command a line from stdin and prints what happened ("help" lists the commands).
+/// </summary>
 public static class Program
 {
 	public static void Main(string[] args)
 	{
+		GameHost host = new GameHost(args.Length > 0 ? (StageID)Enum.Parse(typeof(StageID), args[0], true) : StageID.Arcade);
+		Console.WriteLine("type help for the commands");
+		for (string line = Console.ReadLine(); line != null; line = Console.ReadLine())
+		{
+			Console.Write(host.Execute(line));
+			if (line.Trim().ToLowerInvariant() == "quit")
+				break;
+		}
 	}
 }
