@@ -393,8 +393,10 @@ public static class GameScene
 			SantaSleighWeaponScript santa = C<SantaSleighWeaponScript>(w);
 			santa.wavingSanta = Sprite(Part(w, "wavingSanta", Vector3.zero));
 			santa.wavingSantaArm = Sprite(Part(santa.wavingSanta, "wavingSantaArm", Vector3.up * 0.1f));
-			santa.wavingSanta.SetActive(false); });
-		W(WeaponID.ScaryLantern, typeof(ScaryLanternWeaponManagerScript), typeof(WeaponScript), "rs", null);
+			santa.wavingSanta.SetActive(false);
+			santa.remainPrefabs = new GameObject[1]; });
+		// A tap may aim the lantern at the camera, in depth: it stays in the boss's plane.
+		W(WeaponID.ScaryLantern, typeof(ScaryLanternWeaponManagerScript), typeof(WeaponScript), "rs", (w, m) => w.rigidbody.constraints = RigidbodyConstraints.FreezePositionZ);
 		W(WeaponID.Teapot, null, typeof(TeapotWeaponScript), "rbd", (w, m) => {
 			TeapotWeaponScript teapot = C<TeapotWeaponScript>(w);
 			teapot.cupTip = Part(w, "cupTip", new Vector3(0.2f, 0.1f, 0f)).transform;
