@@ -44,6 +44,7 @@ public class AdsHandler : MonoBehaviour
 		sessionKillToShowAds = Random.Range(2, 5);
 		Invoke("CheckIfNeedToAutoFetchSoon", 3f);
 		StartCoroutine(CheckBattleRunAd());
+		CheckDailyReward();
 		
 		// This checks the cap windows once per second, starting one second after Start.
 		InvokeRepeating("RefreshRewardVideoCounts", 1f, 1f);
@@ -276,6 +277,7 @@ public class AdsHandler : MonoBehaviour
 		{
 			GameModel.instance.adsHandler.PromptDownLoadTT2();
 			GameModel.instance.playerInfo.battleRunAdCount++;	
+			GameModel.instance.SaveGame();
 		}
 	}
 	
