@@ -210,7 +210,12 @@ public class GameHost
 		hud.OpenMenuToTab(HUDTab.Store);
 		EngineHost.Frame();
 		foreach (BankMenuItemScript item in hud.bankItems)
-			Console.WriteLine("  " + item.bankItemID + ": " + item.itemPrice.Text + " for " + item.itemReward.Text + " (click clickArea#" + hud.bankItems.IndexOf(item) + ")");
+		{
+			// A promotion's total is a third text over the struck-through base amount.
+			SpriteText[] texts = item.GetComponentsInChildren<SpriteText>();
+			Console.WriteLine("  " + item.bankItemID + ": " + item.itemPrice.Text + " for " + (texts.Length > 2 ? texts[2].Text + " instead of " : "") + item.itemReward.Text
+				+ (item.transform.Find("HotIcon(Clone)") ? ", hot" : "") + " (click clickArea#" + hud.bankItems.IndexOf(item) + ")");
+		}
 	}
 
 	void Report()

@@ -21,8 +21,10 @@ public static class GameScene
 	{
 		EngineHost.Reset();
 		roots.Clear();
-		Root("GameModel", typeof(GameModel), typeof(IAPHandler), typeof(AdsHandler));
-		Root("HUD", typeof(HUD));
+		FontModel fonts = Root("GameModel", typeof(GameModel), typeof(IAPHandler), typeof(AdsHandler)).GetComponent<GameModel>().fontModel;
+		foreach (FieldInfo field in typeof(FontModel).GetFields())
+			field.SetValue(fonts, field.FieldType == typeof(Material) ? new Material { name = field.Name } : new TextAsset(field.Name) { name = field.Name });
+		Fill(Corners(Part(Root("HUD", typeof(HUD)), "AssembleButton", new Vector3(1.5f, -1.2f, -1f)), typeof(AssembleButtonScript)));
 		GameObject cam = Root("MainCamera", typeof(Camera), typeof(CameraShakeScript));
 		cam.tag = "MainCamera";
 		cam.transform.position = new Vector3(0f, 0f, -10f);
@@ -426,12 +428,29 @@ public static class GameScene
 		Prefab("HUD/Panel", Template("Panel", typeof(PanelScript)));
 		GameObject funding = Template("FundingPanel", typeof(FundingPanelScript));
 		Part(funding, "CheapDeal", Vector3.zero);
+		FundingPanelScript fundingScript = C<FundingPanelScript>(funding);
+		GameObject buy = Corners(Part(funding, "buyButton", Vector3.zero), typeof(BuyButtonScript));
+		Box(buy, 0.6f, 0.2f, true);
+		Fill(buy);
+		fundingScript.buyButton = C<BuyButtonScript>(buy);
+		fundingScript.freeCoinButton = Part(Part(funding, "FreeCoin", Vector3.zero), "freeCoinButton", Vector3.zero, typeof(UIButton)).GetComponent<UIButton>();
+		fundingScript.freeDiamondButton = Part(Part(funding, "FreeDiamond", Vector3.zero), "freeDiamondButton", Vector3.zero, typeof(UIButton)).GetComponent<UIButton>();
 		Prefab("HUD/FundingPanel", funding);
 		Prefab("HUD/BankMenuItem", Template("BankMenuItem", typeof(BankMenuItemScript)));
 		Prefab("HUD/HotIcon", Sprite(Template("HotIcon")));
 		Prefab("HUD/CrossoutLinePrefab", Sprite(Template("CrossoutLine")));
 		foreach (string path in new string[] { "HUD/IapBonusRewardDiamondTextPrefab", "HUD/IapBonusRewardCoinTextPrefab", "MISC/IapBonusRewardTextPrefab" })
 			Prefab(path, Template("IapBonusRewardText", typeof(SpriteText)));
+	}
+
+	// A button whose star trail runs round its four corners, 0.6 x 0.2 units.
+	static GameObject Corners(GameObject iGO, Type iScript)
+	{
+		Component script = iGO.AddComponent(iScript);
+		string[] corners = { "topLeft", "topRight", "bottomLeft", "bottomRight" };
+		for (int i = 0; i < 4; i++)
+			iScript.GetField(corners[i]).SetValue(script, Part(iGO, corners[i], new Vector3(i % 2 * 0.6f - 0.3f, i < 2 ? 0.1f : -0.1f, 0f)).transform);
+		return iGO;
 	}
 
 	static GameObject Prefab(string iPath, GameObject iGO)

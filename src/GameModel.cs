@@ -73,6 +73,8 @@ public class GameModel : MonoBehaviour
 			saveFile.savedIAPCurrencyCode = "USD";
 		}
 		iAPHandler.InitScript(saveFile);
+		// A promotion saved while running goes on: its timer and the HUD's bonus amounts.
+		iAPHandler.CheckAndStartRunningIAPPromotionTimer();
 	}
 
 	public static string GetSaveFilePath()
