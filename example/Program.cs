@@ -8,6 +8,8 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
+		// "amazon" after the stage starts the Amazon store build instead of the Google Play one.
+		GameModel.isAmazonAppStore = args.Length > 1 && args[1] == "amazon";
 		GameHost host = new GameHost(args.Length > 0 ? (StageID)Enum.Parse(typeof(StageID), args[0], true) : StageID.Arcade);
 		Console.WriteLine("type help for the commands");
 		for (string line = Console.ReadLine(); line != null; line = Console.ReadLine())
