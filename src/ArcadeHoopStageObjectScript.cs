@@ -11,6 +11,8 @@ public class ArcadeHoopStageObjectScript : StageObjectScript
 	public void AttachBossToHoop()
 	{
 		StartCoroutine( HoldBoss( PlayScene.instance.GetBoss().head.rigidbody ) );
+		GameModel.instance.SetStageSavedVar( StageID.Arcade, StageSavedVar.HallwayLastGoodBundleVersion, 1 );
+		PlayScene.instance.GetCurrentStage().GetComponent<ArcadeStageScript>().checkAllMech();
 	}
 	
 	private IEnumerator HoldBoss( Rigidbody iHead )

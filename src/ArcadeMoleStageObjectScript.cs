@@ -101,6 +101,8 @@ public class ArcadeMoleStageObjectScript : StageObjectScript {
 			
 		// Clicking is disabled at once so one pop cannot spawn several hammers.
 		gameObject.GetComponent<StageObjectScript>().canClick=false;
+		GameModel.instance.SetStageSavedVar(StageID.Arcade,StageSavedVar.HallwayWeaponPart,1);
+		PlayScene.instance.GetCurrentStage().GetComponent<ArcadeStageScript>().checkAllMech();
 	}
 	
 	public virtual void setHit(){

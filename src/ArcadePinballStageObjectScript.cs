@@ -80,6 +80,8 @@ public class ArcadePinballStageObjectScript : StageObjectScript {
 			
 			if(PlayScene.instance.GetCurrentStage().gameObject.GetComponent<ArcadeStageScript>()!=null)
 				PlayScene.instance.GetCurrentStage().gameObject.GetComponent<ArcadeStageScript>().arcadeUpdateScore(2);
+			GameModel.instance.SetStageSavedVar(StageID.Arcade,StageSavedVar.PlaygroundTestPylonFlicked,1);
+			PlayScene.instance.GetCurrentStage().gameObject.GetComponent<ArcadeStageScript>().checkAllMech();
 			
 			PlayScene.instance.GetBoss().AttackBoss(10.0f, 3.0f, WoundID.Bruise, WeaponID.None, null);
 			if(hitPS!=null)PlayScene.instance.InstantiateManagedGO(hitPS, PlayScene.instance.GetBossBodyTransform().position, Quaternion.identity);
