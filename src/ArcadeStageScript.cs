@@ -47,10 +47,7 @@ public class ArcadeStageScript : StageScript {
 		// The score is kept in a saved stage variable so it lasts between sessions.
 		int score= GameModel.instance.GetStageSavedVar(StageID.Arcade,StageSavedVar.PlaygroundSeasawPartCollect);
 		// Once at maxScore, further points are ignored; a single add may still go past maxScore.
-		if(score>=maxScore){
-			return;
-		}
-		score+=num;
+		if(score<maxScore)score+=num;
 		if(scoreboard!=null && scoreboard.GetComponent<tk2dTextMesh>()!=null){
 			scoreboard.GetComponent<tk2dTextMesh>().kerning=true;
 			// Shown as six digits with leading zeros, e.g. 42 becomes 000042.
