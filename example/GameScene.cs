@@ -36,10 +36,11 @@ public static class GameScene
 		play.mainCameraScript = cam.GetComponent<CameraShakeScript>();
 		play.stageRoofY = 1.8f;
 		Sprite(Root("WhiteLight", typeof(WhiteLightScript)));
-		Wall("BottomWall", new Vector3(0f, FLOOR_Y - 0.2f, 0f), new Vector3(12f, 0.4f, 4f));
-		Wall("LeftWall", new Vector3(-2.35f, 0f, 0f), new Vector3(0.4f, 8f, 4f));
-		Wall("RightWall", new Vector3(2.35f, 0f, 0f), new Vector3(0.4f, 8f, 4f));
-		Wall("Roof", new Vector3(0f, 2f, 0f), new Vector3(12f, 0.4f, 4f));
+		// Walls 4 thick, so that a body kicked at 40 units/s (a step of 0.8) cannot pass through.
+		Wall("BottomWall", new Vector3(0f, FLOOR_Y - 2f, 0f), new Vector3(12f, 4f, 4f));
+		Wall("LeftWall", new Vector3(-4.15f, 0f, 0f), new Vector3(4f, 8f, 4f));
+		Wall("RightWall", new Vector3(4.15f, 0f, 0f), new Vector3(4f, 8f, 4f));
+		Wall("Roof", new Vector3(0f, 3.8f, 0f), new Vector3(12f, 4f, 4f));
 		play.boss = boss = BuildBoss();
 		Catalogue();
 		stage = iStage == StageID.Arcade ? BuildArcade() : iStage == StageID.CandyShop ? BuildCandyShop() : BuildFastFood();
@@ -110,11 +111,12 @@ public static class GameScene
 		GameObject root = Root("Boss", typeof(BossScript));
 		BossScript script = root.GetComponent<BossScript>();
 		// Parts that touch do not push each other here (only walls stop a body), so the boss lies on
-		// the floor with its parts side by side, head left: a stack would sink into one heap.
-		root.transform.position = new Vector3(0.3f, 0f, -0.5f);
+		// the floor with its parts side by side, head left: a stack would sink into one heap. The root is
+		// at the origin: the game tweens the boss (fryer) and its head (hoop) in local space to world points.
+		root.transform.position = new Vector3(0f, 0f, -0.5f);
 		string[] names = { "head", "body", "leftHand", "rightHand", "leftFoot", "rightFoot" };
 		BodyPartType[] types = { BodyPartType.Face, BodyPartType.BOSS_BODY, BodyPartType.LeftHand, BodyPartType.RightHand, BodyPartType.LeftFoot, BodyPartType.RightFoot };
-		float[] xs = { -0.5f, -0.08f, 0.21f, 0.39f, 0.57f, 0.75f };
+		float[] xs = { -0.2f, 0.22f, 0.51f, 0.69f, 0.87f, 1.05f };
 		Vector2[] size = { new Vector2(0.4f, 0.4f), new Vector2(0.36f, 0.5f), new Vector2(0.14f, 0.3f), new Vector2(0.14f, 0.3f), new Vector2(0.14f, 0.2f), new Vector2(0.14f, 0.2f) };
 		for (int i = 0; i < names.Length; i++)
 		{
@@ -151,6 +153,7 @@ public static class GameScene
 			mole.mole = Sprite(Part(mole.gameObject, "mole", Vector3.zero));
 			mole.hammer = Sprite(Template("Hammer", typeof(AutoDestroyObject)));
 			mole.initialDelay = i;
+			mole.canClick = false;
 		}
 		GameObject hoop = Sprite(Part(root, "Hoop", new Vector3(1.8f, 0.9f, 0.5f), typeof(ArcadeHoopStageObjectScript)));
 		hoop.GetComponent<StageObjectScript>().canClick = false;
@@ -219,6 +222,8 @@ public static class GameScene
 			typeof(CandyShopSatoScript).GetField(fields[i]).SetValue(satoScript, part);
 		}
 		satoScript.headGO.AddComponent<CandyShopSatoHead>().expressionSprite = satoScript.headGO.GetComponent<tk2dSprite>();
+		// Heavy enough that the head's lift of 100 a frame only just beats its weight: it floats up.
+		satoScript.headGO.rigidbody.mass = 10f;
 		shop.theSato = satoScript;
 		return shop;
 	}
@@ -230,7 +235,8 @@ public static class GameScene
 		Box(fryer, 0.6f, 0.5f, true);
 		FastFoodDeepFryerScript fryerScript = fryer.GetComponent<FastFoodDeepFryerScript>();
 		fryerScript.canClick = false;
-		fryerScript.bossHoldPosition = Part(fryer, "BossHold", new Vector3(0f, 0.3f, -0.5f)).transform;
+		// The boss's root is 1.15 above its parts (0.92 at the fry's 0.8 scale): held here, the body sits in the oil.
+		fryerScript.bossHoldPosition = Part(fryer, "BossHold", new Vector3(0f, 0.9f, -0.5f)).transform;
 		fryerScript.bigBubblePS = Part(fryer, "bigBubblePS", Vector3.zero, typeof(ParticleEmitter));
 		fryerScript.bigBubblePS.GetComponent<ParticleEmitter>().emit = false;
 		Fill(fryer);
@@ -239,7 +245,8 @@ public static class GameScene
 		Box(glass, 0.8f, 0.6f, true);
 		FastFoodDisplayCaseScript glassScript = glass.GetComponent<FastFoodDisplayCaseScript>();
 		glassScript.canClick = false;
-		for (int i = 0; i <= glassScript.maxDamage; i++)
+		// Every crack level's sprite, the intact glass set last as the one shown.
+		for (int i = glassScript.maxDamage; i >= 0; i--)
 			glass.GetComponent<tk2dSprite>().SetSprite(glassScript.spriteName + (i > 0 ? i.ToString() : ""));
 		glassScript.weaponPartToEnable = Sprite(Part(glass, "WeaponPart", Vector3.back * 0.1f, typeof(WeaponPartStageObjectScript)));
 		Box(glassScript.weaponPartToEnable, 0.3f, 0.3f, true);
@@ -316,7 +323,7 @@ public static class GameScene
 			C<AmazonDroneWeaponScript>(w).package = script; });
 		W(WeaponID.ArabianKnife, null, typeof(WeaponScript), "rt", (w, m) => w.AddComponent<ArabianKnifeCollideScript>());
 		W(WeaponID.CandyShopCandy, null, typeof(CandyShopCandyWeaponScript), "rbd", null);
-		W(WeaponID.CandyShopGumball, null, typeof(CandyShopGumballWeaponScript), "rs", null);
+		W(WeaponID.CandyShopGumball, null, typeof(CandyShopGumballWeaponScript), "rs", (w, m) => C<CandyShopGumballWeaponScript>(w).fruitRemainPrefabs = new GameObject[] { Sprite(Template("GumballRemain")) });
 		W(WeaponID.CandyShopGumballBomb, null, typeof(CandyShopGumballBomb), "rs", (w, m) => Blast(w, 50f));
 		W(WeaponID.Crow, null, typeof(CrowWeaponScript), "t", (w, m) => {
 			C<CrowWeaponScript>(w).birdImage = Sprite(Part(w, "birdImage", Vector3.zero, typeof(GHSpriteAnimationScript)));
