@@ -223,6 +223,7 @@ public class WeaponsW18toW26Tests
 		lantern = All<WeaponScript>().Last();
 		EngineHost.Frame();
 		Assert.True(lantern.rigidbody.velocity.y < 0f && lantern.rigidbody.velocity.x > 0f);
+		Do("wait 1");
 		// Not auto-aiming, a tap aims at the camera, reversed downward, and drops on the boss.
 		PlayScene.instance.currentWeaponManager.tapToAutoAim = false;
 		Do("tap 1.5 -0.5");
