@@ -19,7 +19,6 @@ public class PianoWeaponManager : WeaponManager {
 		if (tShouldInstantiate && (currentWeaponCount >= maximumCount[tWeaponLevelNum]) && !maxCountPreventsCreation) {
 			if (weaponPrefab.GetComponent<WeaponScript>() != null) {
 				WeaponManagerHandler.RemoveWeaponGO(weaponID, weaponPrefab.GetComponent<WeaponScript>().destroyTime);
-				currentWeaponCount--;
 			}
 		}
 		
