@@ -408,18 +408,20 @@ public static class GameScene
 			toy.hitCoolDownTimeByLevel = new float[] { 1f, 0.7f };
 			toy.jumpFource = 200;
 			toy.jumpForwardForce = 100; });
-		W(WeaponID.TeslaBall, null, typeof(TeslaBallWeaponScript), "rs", null);
+		W(WeaponID.TeslaBall, null, typeof(TeslaBallWeaponScript), "rs", (w, m) => C<WeaponScript>(w).woundID = WoundID.Burn);
 		W(WeaponID.TeslaBolt, typeof(TeslaBoltWeaponManagerScript), typeof(GunWeaponScript), "rs", (w, m) => {
 			TeslaBoltWeaponManagerScript bolt = C<TeslaBoltWeaponManagerScript>(m);
 			bolt.boltCollider = Part(m, "Bolt", Vector3.zero, typeof(ColliderDelegate)).GetComponent<ColliderDelegate>();
 			Box(bolt.boltCollider.gameObject, 0.2f, 0.2f, true);
 			bolt.lightning = Part(m, "Lightning", Vector3.zero, typeof(LineRenderer), typeof(LightningScript)).GetComponent<LightningScript>();
 			C<LineRenderer>(bolt.lightning.gameObject).SetVertexCount(bolt.lightning.pointCount);
-			bolt.lightningCollider = Part(bolt.lightning.gameObject, "LightningCollider", Vector3.up * 1.5f, typeof(ColliderDelegate)).GetComponent<ColliderDelegate>();
-			Box(bolt.lightningCollider.gameObject, 0.2f, 3f, true); });
+			bolt.lightningCollider = Part(bolt.lightning.gameObject, "LightningCollider", Vector3.right * 1.5f, typeof(ColliderDelegate)).GetComponent<ColliderDelegate>();
+			Box(bolt.lightningCollider.gameObject, 3f, 0.2f, true); });
 		W(WeaponID.TeslaGun, typeof(TeslaGunWeaponManager), typeof(TeslaBallWeaponScript), "rs", (w, m) => {
 			C<WeaponManager>(m).coolDownClick = C<WeaponManager>(m).coolDownAutoFire = new float[] { 0.5f, 0.4f }; });
-		W(WeaponID.WolverineClaws, null, typeof(WolverineClawsWeaponScript), "t", (w, m) => C<WolverineClawsWeaponScript>(w).clawCut = Effect(Template("ClawCutPS"), true));
+		W(WeaponID.WolverineClaws, null, typeof(WolverineClawsWeaponScript), "t", (w, m) => {
+			C<WolverineClawsWeaponScript>(w).clawCut = Effect(Template("ClawCutPS"), true);
+			C<WeaponScript>(w).woundID = WoundID.Cut; });
 		W(WeaponID.RandomWeaponGrenade, null, typeof(RandomWeaponGrenadeWeaponScript), "rs", (w, m) => {
 			Blast(w, 50f);
 			C<RandomWeaponGrenadeWeaponScript>(w).spawnablePrefabs = new GameObject[] { Weapon(WeaponID.Dumbbell), Weapon(WeaponID.ScaryLantern), Weapon(WeaponID.Rocket) }; });

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A lightning bolt: each frame its LineRenderer's pointCount points zigzag at random (up to
-/// jitter) along its local y axis for length units.
+/// jitter) along its local x axis for length units.
 /// </summary>
 public class LightningScript : MonoBehaviour
 {
@@ -16,7 +16,7 @@ public class LightningScript : MonoBehaviour
 		for ( int i = 0; i < pointCount; i++ )
 		{
 			float x = ( i == 0 || i == pointCount - 1 ) ? 0f : Random.Range( -jitter, jitter );
-			line.SetPosition( i, new Vector3( x, length * i / ( pointCount - 1 ), 0f ) );
+			line.SetPosition( i, new Vector3( length * i / ( pointCount - 1 ), x, 0f ) );
 		}
 	}
 }
