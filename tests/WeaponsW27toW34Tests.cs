@@ -250,6 +250,7 @@ public class WeaponsW27toW34Tests
 			names[i] = wound.GetComponent<tk2dSprite>().CurrentSprite.name;
 		}
 		Assert.Equal(new string[] { "Wound_Cut_Face_0", "Wound_Cut_Face_1", "Wound_Cut_Face_2", "Wound_Cut_Face_2" }, names);
+		Assert.Equal(2, Boss.head.GetComponentInChildren<WoundScript>().woundLevel);
 		tk2dSprite sprite = Boss.head.GetComponentInChildren<WoundScript>().GetComponent<tk2dSprite>();
 		host.Execute("wait 4.9");
 		Assert.Equal(1f, sprite.color.a);
