@@ -338,7 +338,7 @@ public static class GameScene
 			cub.shovelDownImage = "CubShovelDown";
 			cub.shovelForce = cub.shovelForceObj = 5f; });
 		W(WeaponID.Cupid, typeof(CupidWeaponManagerScript), typeof(CupidArrowWeaponScript), "rt", null);
-		W(WeaponID.Drill, null, typeof(DrillWeaponScript), "ftd", null);
+		W(WeaponID.Drill, null, typeof(DrillWeaponScript), "ktd", null);
 		W(WeaponID.DrumCymbal, null, typeof(DrumCymbalWeaponScript), "t", (w, m) => {
 			DrumCymbalWeaponScript drum = C<DrumCymbalWeaponScript>(w);
 			drum.left = Sprite(Part(w, "left", Vector3.left * 0.4f));

@@ -8,13 +8,18 @@ public class tk2dBaseSprite : MonoBehaviour
 	public Color color { get; set; } = new Color(1, 1, 1, 1);
 	public Vector3 scale { get; set; } = new Vector3(1, 1, 1);
 
-	// The host has no art: a sprite without a collection gets an empty one.
+	// The host has no art: a sprite without a collection gets an empty one, on an object of its own as
+	// the collection asset is, so a prefab's copies share it and it outlives them.
 	public tk2dSpriteCollectionData Collection
 	{
 		get
 		{
 			if (collection == null)
-				collection = gameObject.AddComponent<tk2dSpriteCollectionData>();
+			{
+				GameObject asset = new GameObject("SpriteCollection");
+				asset.SetActive(false);
+				collection = asset.AddComponent<tk2dSpriteCollectionData>();
+			}
 			return collection;
 		}
 	}
