@@ -319,9 +319,10 @@ public static class GameScene
 		W(WeaponID.CandyShopGumball, null, typeof(CandyShopGumballWeaponScript), "rs", null);
 		W(WeaponID.CandyShopGumballBomb, null, typeof(CandyShopGumballBomb), "rs", (w, m) => Blast(w, 50f));
 		W(WeaponID.Crow, null, typeof(CrowWeaponScript), "t", (w, m) => {
+			C<CrowWeaponScript>(w).destroyTime = 0f;
 			C<CrowWeaponScript>(w).birdImage = Sprite(Part(w, "birdImage", Vector3.zero, typeof(GHSpriteAnimationScript)));
 			C<GHSpriteAnimationScript>(C<CrowWeaponScript>(w).birdImage).frameNames = new string[] { "Crow1", "Crow2" }; });
-		W(WeaponID.Crowbar, null, typeof(CrowbarMeleeWeaponScript), "rbd", null);
+		W(WeaponID.Crowbar, null, typeof(CrowbarMeleeWeaponScript), "rbd", (w, m) => C<CrowbarMeleeWeaponScript>(w).vibrateForce = new float[] { 50f, 50f });
 		W(WeaponID.Cub, typeof(CubWeaponManager), typeof(CubWeaponScript), "rbd", (w, m) => {
 			CubWeaponScript cub = C<CubWeaponScript>(w);
 			cub.shovel = Sprite(Part(w, "Shovel", new Vector3(0.15f, -0.05f, 0f)));
@@ -337,7 +338,7 @@ public static class GameScene
 			cub.shovelUpImage = "CubShovelUp";
 			cub.shovelDownImage = "CubShovelDown";
 			cub.shovelForce = cub.shovelForceObj = 5f; });
-		W(WeaponID.Cupid, typeof(CupidWeaponManagerScript), typeof(CupidArrowWeaponScript), "rt", null);
+		W(WeaponID.Cupid, typeof(CupidWeaponManagerScript), typeof(CupidArrowWeaponScript), "rt", (w, m) => C<WeaponScript>(w).explosionTorque = 30f);
 		W(WeaponID.Drill, null, typeof(DrillWeaponScript), "ktd", null);
 		W(WeaponID.DrumCymbal, null, typeof(DrumCymbalWeaponScript), "t", (w, m) => {
 			DrumCymbalWeaponScript drum = C<DrumCymbalWeaponScript>(w);

@@ -329,9 +329,9 @@ public class WeaponScript : MonoBehaviour
 	
 	protected void AddForceAndTorque( float iForce, float iTorque, float iRadius, float iUpwardMult, Vector3 iPosition )
 	{
-		// Both force and torque at or below 0.1 skip the overlap query completely, and objects are
-		// not detonated either.
-		if ( iForce > 0.1f || iTorque > 0.1f )
+		// Force at or below 0.1 with a torque within 0.1 of zero skips the overlap query completely,
+		// and objects are not detonated either; a negative torque turns the other way.
+		if ( iForce > 0.1f || Mathf.Abs( iTorque ) > 0.1f )
 		{
 			Collider[] cols = Physics.OverlapSphere( iPosition, iRadius );
 		
