@@ -158,4 +158,128 @@ public class WeaponsW1toW9Tests
 		Assert.Equal(5, hits);
 		Assert.True(turns >= 8);
 	}
+
+	[Fact]
+	public void CrowbarHardHitsShakeHeadAndBodyInShrinkingAlternatePushesAndSomeHypnotise()
+	{
+		Start("Crowbar");
+		Run("swipe -1.5 0.5 -1.5 0.6", "wait 1");
+		GameScene.boss.currentHP = 1000f;
+		int hypnotised = 0;
+		for (int hit = 0; hit < 4; hit++)
+		{
+			float hp = HP, x = GameScene.boss.head.transform.position.x;
+			Run("drag Crowbar(Clone) " + x + (hit == 0 ? " -0.7" : " 0.3") + " 0.1", "drag Crowbar(Clone) " + x + " -1.2");
+			Assert.Equal(10f, hp - HP);
+			hypnotised += GameScene.boss.currentExpression == BossExpression.Hypnotised ? 1 : 0;
+			float[] last = { 0f, 0f }, v = { 0f, 0f };
+			int pulses = 0;
+			for (int frame = 0; frame < 12; frame++)
+			{
+				Rigidbody[] parts = { GameScene.boss.head.rigidbody, GameScene.boss.body.rigidbody };
+				float[] before = { parts[0].velocity.x, parts[1].velocity.x };
+				EngineHost.Frame();
+				for (int i = 0; i < 2; i++)
+				{
+					float dv = parts[i].velocity.x - before[i];
+					Assert.True(dv == 0f || hit > 0 && dv * last[i] <= 0f && (last[i] == 0f || Mathf.Abs(dv) < Mathf.Abs(last[i])));
+					pulses += dv != 0f ? 1 : 0;
+					last[i] = dv != 0f ? dv : last[i];
+				}
+			}
+			Assert.True(hit == 0 ? pulses == 0 : pulses >= 6);
+		}
+		Assert.InRange(hypnotised, 1, 2);
+	}
+
+	[Fact]
+	public void CubFlipsTheBossTurnsAtAWallEatsAndAfterTheSeventhFiresThemBackAndPopsABox()
+	{
+		Start("Cub");
+		Run("swipe -1.5 -1.2 -1.6 -1.2");
+		CubWeaponScript cub = All<CubWeaponScript>()[0];
+		while (cub.shovel.GetComponent<tk2dSprite>().CurrentSprite.name != "CubShovelUp")
+			EngineHost.Frame();
+		Assert.True(cub.rigidbody.velocity.x > 0f);
+		EngineHost.Frame();
+		Assert.True(GameScene.boss.body.rigidbody.velocity.y > 4f);
+		while (cub.rigidbody.velocity.x >= 0f)
+			EngineHost.Frame();
+		Assert.True(cub.transform.position.x > 1.9f && cub.transform.localScale.x < 0f);
+		Run("weapon Dumbbell");
+		int eaten = 0;
+		for (int i = 0; i < 20 && All<CubGarbageBox>().Length == 0; i++)
+		{
+			int bars = Array.FindAll(cub.bars, bar => bar.activeSelf).Length;
+			float x = cub.shovel.transform.position.x + Mathf.Sign(cub.rigidbody.velocity.x) * 0.4f;
+			if (Mathf.Abs(x) < 1.9f)
+				Run("swipe " + x + " -0.6 " + x + " -0.7");
+			for (float t = 0f; t < 1f && All<CubGarbageBox>().Length == 0; t += Time.deltaTime)
+				EngineHost.Frame();
+			int now = Array.FindAll(cub.bars, bar => bar.activeSelf).Length;
+			Assert.True(now == bars || now == bars + 1 || now == 6 && All<CubGarbageBox>().Length == 1);
+			eaten += now > bars || All<CubGarbageBox>().Length == 1 ? 1 : 0;
+		}
+		Assert.Equal(7, eaten);
+		int dumbbells = All<DumbbellWeaponScript>().Length;
+		GameScene.boss.currentHP = 1000f;
+		Run("wait 1.6");
+		Assert.Equal(dumbbells + 6, All<DumbbellWeaponScript>().Length);
+		Assert.True(HP < 1000f);
+		Assert.DoesNotContain(cub.bars, bar => bar.activeSelf);
+		Assert.All(All<CubGarbageBox>()[0].boxSides, side => Assert.Equal("Dumbbell", side.CurrentSprite.name));
+	}
+
+	[Fact]
+	public void CupidArrowFallsSticksHurtsAndTurnsTheBossAwayFromTheHit()
+	{
+		Start("Cupid");
+		foreach (float x in new float[] { -0.2f, 0.75f, -1.5f })
+		{
+			float hp = HP, coins = Coins, spin = GameScene.boss.head.rigidbody.angularVelocity.z;
+			Run("tap " + x + " 0", "wait 1");
+			CupidArrowWeaponScript arrow = All<CupidArrowWeaponScript>()[All<CupidArrowWeaponScript>().Length - 1];
+			Assert.True(arrow.rigidbody == null && arrow.collider == null);
+			float turn = GameScene.boss.head.rigidbody.angularVelocity.z - spin;
+			if (x < -1f)
+			{
+				Assert.Equal("BottomWall", arrow.transform.parent.name);
+				Assert.Equal(x, arrow.transform.position.x, 3);
+				Assert.Equal(hp, HP);
+			}
+			else
+			{
+				Assert.Equal(GHConst.TAG_BODY_PART, arrow.transform.parent.tag);
+				Assert.Equal(hp - 10f, HP);
+				Assert.Equal(coins + 2f, Coins);
+			}
+			Assert.True(x < 0f ? turn < -0.3f : turn > 0.3f);
+		}
+	}
+
+	[Fact]
+	public void DrillFollowsTheDragTowardTheHeadHurtsWhatItCrossesLatchesTicksAndDetaches()
+	{
+		Start("Drill");
+		Run("tap -1.5 0.5", "wait 0.5");
+		DrillWeaponScript drill = All<DrillWeaponScript>()[0];
+		Assert.Equal(new Vector2(-1.5f, 0.5f), (Vector2)drill.transform.position);
+		Run("drag Drill(Clone) -0.8 -0.6 0.2");
+		Vector2 touch = new Vector2(-0.8f, -0.6f), drillAt = drill.transform.position;
+		Assert.InRange(Vector2.Distance(drillAt, touch), 0.05f, 0.22f);
+		Assert.True(Vector2.Angle(drillAt - touch, Head - touch) < 3f);
+		float hp = HP;
+		Run("drag Drill(Clone) 0.22 -1.15 0.1", "wait 1");
+		Assert.Equal(hp - 10f, HP);
+		Assert.Null(drill.GetComponentInChildren<FixedJoint>());
+		Run("drag Drill(Clone) -0.2 -1.2 0.1");
+		Assert.Equal(hp - 20f, HP);
+		Assert.NotNull(drill.GetComponentInChildren<FixedJoint>());
+		Run("wait 2.2");
+		Assert.Equal(hp - 60f, HP);
+		Assert.Null(drill.GetComponentInChildren<FixedJoint>());
+		Assert.NotNull(GameObject.Find("detachExplosionPrefab(Clone)"));
+		Run("wait 1");
+		Assert.Equal(hp - 60f, HP);
+	}
 }
