@@ -16,12 +16,10 @@ public class WeaponsW1toW9Tests
 		Run("weapon " + iWeapon);
 	}
 
-	string Run(params string[] iLines)
+	void Run(params string[] iLines)
 	{
-		string said = "";
 		foreach (string line in iLines)
-			said += host.Execute(line);
-		return said;
+			host.Execute(line);
 	}
 
 	static T[] All<T>() where T : UnityEngine.Object
