@@ -12,6 +12,7 @@ public class GoogleIAB
 	private static string publicKey;
 	private static bool autoVerifySignatures = true;
 	private static bool approveNextPurchase;
+	private static readonly HashSet<string> owned = new HashSet<string>();
 
 	// For tests only: the next purchase is paid.
 	public static void ApproveNextPurchaseForTest()
@@ -50,6 +51,7 @@ public class GoogleIAB
 			return;
 		}
 		approveNextPurchase = false;
+		owned.Add(iSku);
 		Dictionary<string, object> data = new Dictionary<string, object>
 		{
 			{ "orderId", "GPA." + Guid.NewGuid().ToString("N") },
@@ -69,8 +71,12 @@ public class GoogleIAB
 		GoogleIABManager.PurchaseSucceeded(purchase);
 	}
 
+	// As the store does, only an owned item can be consumed.
 	public static void consumeProduct(string iSku)
 	{
-		GoogleIABManager.ConsumePurchaseSucceeded(new GooglePurchase { productId = iSku });
+		if (owned.Remove(iSku))
+			GoogleIABManager.ConsumePurchaseSucceeded(new GooglePurchase { productId = iSku });
+		else
+			GoogleIABManager.ConsumePurchaseFailed("Item not owned: " + iSku);
 	}
 }

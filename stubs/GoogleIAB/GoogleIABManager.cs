@@ -49,4 +49,10 @@ public class GoogleIABManager
 		if (consumePurchaseSucceededEvent != null)
 			consumePurchaseSucceededEvent(iPurchase);
 	}
+
+	internal static void ConsumePurchaseFailed(string iError)
+	{
+		if (consumePurchaseFailedEvent != null)
+			consumePurchaseFailedEvent(iError);
+	}
 }
