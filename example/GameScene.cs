@@ -23,7 +23,7 @@ public static class GameScene
 		roots.Clear();
 		FontModel fonts = Root("GameModel", typeof(GameModel), typeof(IAPHandler), typeof(AdsHandler)).GetComponent<GameModel>().fontModel;
 		foreach (FieldInfo field in typeof(FontModel).GetFields())
-			field.SetValue(fonts, field.FieldType == typeof(Material) ? new Material { name = field.Name } : new TextAsset(field.Name) { name = field.Name });
+			field.SetValue(fonts, field.FieldType == typeof(Material) ? new Material { name = field.Name } : new TextAsset { name = field.Name });
 		Fill(Corners(Part(Root("HUD", typeof(HUD)), "AssembleButton", new Vector3(1.5f, -1.2f, -1f)), typeof(AssembleButtonScript)));
 		GameObject cam = Root("MainCamera", typeof(Camera), typeof(CameraShakeScript));
 		cam.tag = "MainCamera";

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The earth spell is not thrown: its manager calls doPunch, which strikes the boss head through
 /// the base damage path, with the boss sound and explosion.

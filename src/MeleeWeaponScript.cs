@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// A weapon the player can hold: it follows the drag state of its DraggableObject (set by
 /// PlayScene) and calls OnDragBegin when a drag starts.

@@ -1,5 +1,4 @@
 public enum ScreenRatio
 {
-	iPad,
-	iPhone
+	iPad
 }

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// A shard set free by a ShardMakerWeaponScript; it hurts like any weapon. shardCount counts the
 /// shards set free so far.

@@ -1,5 +1,4 @@
 public enum WeaponLevel
 {
-	One = 0,
 	Two = 1
 }

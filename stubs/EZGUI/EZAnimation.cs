@@ -3,7 +3,6 @@ public class EZAnimation
 {
 	public enum EASING_TYPE
 	{
-		Linear,
 		Spring
 	}
 }

@@ -6,7 +6,6 @@ public class SpriteText : MonoBehaviour
 	public string text;
 	public float characterSize = 1;
 	public TextAsset font;
-	public Material fontMaterial;
 
 	public string Text
 	{
@@ -28,6 +27,5 @@ public class SpriteText : MonoBehaviour
 	public void SetFont(TextAsset iFontDef, Material iFontMaterial)
 	{
 		font = iFontDef;
-		fontMaterial = iFontMaterial;
 	}
 }

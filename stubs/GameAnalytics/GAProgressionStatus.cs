@@ -3,7 +3,6 @@ namespace GameAnalyticsSDK
 {
 	public enum GAProgressionStatus
 	{
-		Undefined,
 		Start,
 		Complete,
 		Fail

@@ -3,8 +3,6 @@ namespace GameAnalyticsSDK
 {
 	public enum GAResourceFlowType
 	{
-		Undefined,
-		Source,
 		Sink
 	}
 }

@@ -2,7 +2,6 @@
 // A purchase answers unpaid unless a test approved it with ApproveNextPurchaseForTest.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
@@ -37,8 +36,7 @@ public class GoogleIAB
 		List<GoogleSkuInfo> skus = new List<GoogleSkuInfo>();
 		for (int i = 0; i < iSkus.Length; i++)
 		{
-			string title = iSkus[i].Substring(iSkus[i].LastIndexOf('.') + 1);
-			skus.Add(new GoogleSkuInfo { productId = iSkus[i], title = title, description = title + " (" + iSkus[i] + ")", price = "$" + (i + 0.99).ToString("0.00", CultureInfo.InvariantCulture) });
+			skus.Add(new GoogleSkuInfo { productId = iSkus[i] });
 		}
 		GoogleIABManager.QueryInventorySucceeded(new List<GooglePurchase>(), skus);
 	}
@@ -65,7 +63,7 @@ public class GoogleIAB
 		string json = JsonSerializer.Serialize(data);
 		// A digest in place of the store's RSA signature.
 		string signature = Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes(publicKey + json)));
-		GooglePurchase purchase = new GooglePurchase { orderId = (string)data["orderId"], productId = iSku, purchaseToken = (string)data["purchaseToken"], originalJson = json, signature = signature };
+		GooglePurchase purchase = new GooglePurchase { orderId = (string)data["orderId"], productId = iSku, purchaseToken = (string)data["purchaseToken"] };
 		if (!autoVerifySignatures)
 			GoogleIABManager.PurchaseCompleteAwaitingVerification(json, signature);
 		GoogleIABManager.PurchaseSucceeded(purchase);

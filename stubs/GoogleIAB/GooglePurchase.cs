@@ -4,8 +4,6 @@ public class GooglePurchase
 	public string orderId { get; set; }
 	public string productId { get; set; }
 	public string purchaseToken { get; set; }
-	public string originalJson { get; set; }
-	public string signature { get; set; }
 
 	public override string ToString()
 	{

@@ -2,7 +2,4 @@
 public class GoogleSkuInfo
 {
 	public string productId { get; set; }
-	public string title { get; set; }
-	public string price { get; set; }
-	public string description { get; set; }
 }

@@ -19,11 +19,6 @@ namespace Heyzap
 			Tell(available ? "available" : "fetch_failed");
 		}
 
-		public static bool IsAvailable()
-		{
-			return available;
-		}
-
 		// A shown ad is used up; the SDK then fetches the next one.
 		public static void Show()
 		{

@@ -9,10 +9,5 @@ namespace Heyzap
 		{
 			available = HeyzapAds.started;
 		}
-
-		public static bool IsAvailable()
-		{
-			return available;
-		}
 	}
 }

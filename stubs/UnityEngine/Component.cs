@@ -1,5 +1,4 @@
 // Part of a headless stand-in of the Unity engine: Component (shortcuts, GetComponent family) and Behaviour.
-using System;
 
 namespace UnityEngine
 {
@@ -11,28 +10,16 @@ namespace UnityEngine
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string tag) { return go.CompareTag(tag); }
 		public Rigidbody rigidbody { get { return go.rigidbody; } }
 		public Collider collider { get { return go.collider; } }
 		public Renderer renderer { get { return go.renderer; } }
-		public Camera camera { get { return go.camera; } }
-		public Light light { get { return go.light; } }
-		public AudioSource audio { get { return go.audio; } }
 		public ParticleSystem particleSystem { get { return go.particleSystem; } }
 
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() where T : Component { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return go.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() where T : Component { return go.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { go.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { go.BroadcastMessage(methodName, parameter); }
 
 		internal virtual void Added() { }
 		internal virtual void Activated() { }
@@ -60,7 +47,6 @@ namespace UnityEngine
 				EnabledChanged();
 			}
 		}
-		public bool isActiveAndEnabled { get { return m_Enabled && go.activeInHierarchy; } }
 		internal virtual void EnabledChanged() { }
 	}
 }

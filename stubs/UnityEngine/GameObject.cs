@@ -11,7 +11,6 @@ namespace UnityEngine
 		string m_Tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -29,11 +28,8 @@ namespace UnityEngine
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public string tag { get { return m_Tag; } set { m_Tag = value; } }
-		public bool CompareTag(string tag) { return m_Tag == tag; }
 
 		public bool activeSelf { get { return activeSelfFlag; } }
 		public bool activeInHierarchy
@@ -117,8 +113,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!activeInHierarchy) return;
@@ -127,8 +121,6 @@ namespace UnityEngine
 				if (c is MonoBehaviour mb && !mb.destroyed) received |= mb.Call(methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
 			SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
@@ -148,13 +140,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return EngineHost.objects.FindAll(go => go.m_Tag == tag && go.activeInHierarchy).ToArray(); }
 
 		internal override void DestroyNow()
 		{

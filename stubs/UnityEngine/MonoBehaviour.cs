@@ -19,7 +19,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal string methodName;
-		internal IEnumerator routine;
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
 		internal int waitFrame, waitStep;
@@ -110,22 +109,18 @@ namespace UnityEngine
 		Coroutine Begin(IEnumerator routine, string methodName)
 		{
 			if (!go.activeInHierarchy) { Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!"); return null; }
-			Coroutine co = new Coroutine { owner = this, methodName = methodName, routine = routine };
+			Coroutine co = new Coroutine { owner = this, methodName = methodName };
 			co.stack.Push(routine);
 			EngineHost.coroutines.Add(co);
 			EngineHost.Advance(co);
 			return co;
 		}
 		public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(c => ReferenceEquals(c.owner, this) && c.methodName == methodName); }
-		public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(c => ReferenceEquals(c.owner, this) && c.routine == routine); }
-		public void StopCoroutine(Coroutine routine) { EngineHost.StopCoroutines(c => c == routine); }
 		public void StopAllCoroutines() { EngineHost.StopCoroutines(c => ReferenceEquals(c.owner, this)); }
 
 		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.invokes.Add(new EngineHost.Invocation { owner = this, name = methodName, due = EngineHost.now + time, rate = repeatRate }); }
 		public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.owner, this)); }
 		public void CancelInvoke(string methodName) { EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.name == methodName); }
-		public bool IsInvoking() { return EngineHost.invokes.Exists(i => ReferenceEquals(i.owner, this)); }
-		public bool IsInvoking(string methodName) { return EngineHost.invokes.Exists(i => ReferenceEquals(i.owner, this) && i.name == methodName); }
 	}
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal bool destroyed;
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
-		public HideFlags hideFlags { get; set; }
 		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override int GetHashCode() { return id; }
@@ -31,8 +30,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Destroy(obj, 0); }
 		public static void Destroy(Object obj, float t) { if (Alive(obj)) EngineHost.pendingDestroys.Add(new KeyValuePair<Object, double>(obj, EngineHost.now + t)); }
 		public static void DestroyImmediate(Object obj) { if (Alive(obj)) obj.DestroyNow(); }
-		// No level is ever unloaded here, so every object already outlives a load.
-		public static void DontDestroyOnLoad(Object target) { }
 		internal virtual void DestroyNow() { destroyed = true; }
 		internal virtual Object CloneAsset() { return (Object)MemberwiseClone(); }
 

@@ -9,15 +9,14 @@ namespace UnityEngine
 	[Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14,
-		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126
+		None = 0, FreezePositionZ = 8,
+		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotation = 112, FreezeAll = 126
 	}
 
 	public sealed class Rigidbody : Component
 	{
 		[NonSerialized] Vector3 m_Velocity, m_AngularVelocity;
 		[NonSerialized] internal Vector3 accel, dv, angAccel, dw;
-		[NonSerialized] bool sleeping;
 		public float mass { get; set; } = 1;
 		public float drag { get; set; }
 		public float angularDrag { get; set; } = 0.05f;
@@ -25,33 +24,19 @@ namespace UnityEngine
 		public bool useGravity { get; set; } = true;
 		public bool isKinematic { get; set; }
 		public RigidbodyConstraints constraints { get; set; }
-		public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; sleeping = false; } }
-		public Vector3 angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; sleeping = false; } }
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+		public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
+		public Vector3 angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; } }
 		public Vector3 worldCenterOfMass { get { return transform.position; } }
-		public void MovePosition(Vector3 position) { transform.position = position; }
-		public void Sleep() { sleeping = true; m_Velocity = m_AngularVelocity = Vector3.zero; }
-		public void WakeUp() { sleeping = false; }
-		public bool IsSleeping() { return sleeping; }
 
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
 		public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
 		public void AddForce(Vector3 force, ForceMode mode) { Push(force, mode, ref accel, ref dv); }
 		public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force), ForceMode.Force); }
-		public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
 		public void AddRelativeForce(float x, float y, float z) { AddRelativeForce(new Vector3(x, y, z)); }
-		public void AddRelativeForce(float x, float y, float z, ForceMode mode) { AddRelativeForce(new Vector3(x, y, z), mode); }
 		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
 		public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z), ForceMode.Force); }
-		public void AddTorque(float x, float y, float z, ForceMode mode) { AddTorque(new Vector3(x, y, z), mode); }
 		public void AddTorque(Vector3 torque, ForceMode mode) { Push(torque, mode, ref angAccel, ref dw); }
-		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForceAtPosition(force, position, ForceMode.Force); }
-		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
-		{
-			AddForce(force, mode);
-			AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode);
-		}
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0, ForceMode.Force); }
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force); }
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
@@ -65,7 +50,6 @@ namespace UnityEngine
 		// Torques use an inertia of mass (no tensor): the turn is plain, not drawn.
 		void Push(Vector3 v, ForceMode mode, ref Vector3 perSecond, ref Vector3 now)
 		{
-			sleeping = false;
 			if (mode == ForceMode.Force) perSecond += v / mass;
 			else if (mode == ForceMode.Acceleration) perSecond += v;
 			else if (mode == ForceMode.Impulse) now += v / mass;
@@ -74,7 +58,7 @@ namespace UnityEngine
 
 		internal void Integrate(float dt)
 		{
-			if (isKinematic || sleeping)
+			if (isKinematic)
 			{
 				accel = dv = angAccel = dw = Vector3.zero;
 				return;
@@ -100,7 +84,6 @@ namespace UnityEngine
 		public bool isTrigger { get; set; }
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		public Bounds bounds { get { return WorldBounds(); } }
-		public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
 		internal virtual Bounds WorldBounds() { return BoxBounds(Vector3.zero, Vector3.one); }
 		internal virtual bool Sphere(out Vector3 center, out float radius) { center = Vector3.zero; radius = 0; return false; }
 		internal Bounds BoxBounds(Vector3 center, Vector3 size)
@@ -129,35 +112,12 @@ namespace UnityEngine
 		internal override bool Sphere(out Vector3 c, out float r) { c = transform.TransformPoint(center); r = radius * MaxScale; return true; }
 	}
 
-	// A capsule is taken as the box around it.
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2;
-		public int direction { get; set; } = 1;
-		internal override Bounds WorldBounds()
-		{
-			Vector3 size = Vector3.one * (2 * radius);
-			size[direction] = Mathf.Max(height, 2 * radius);
-			return BoxBounds(center, size);
-		}
-	}
-
-	// A mesh collider without mesh data is taken as a unit box.
-	public class MeshCollider : Collider
-	{
-		public bool convex { get; set; }
-	}
-
 	public struct ContactPoint
 	{
 		internal Vector3 m_Point, m_Normal;
-		internal Collider m_This, m_Other;
+		internal Collider m_This;
 		public Vector3 point { get { return m_Point; } }
-		public Vector3 normal { get { return m_Normal; } }
 		public Collider thisCollider { get { return m_This; } }
-		public Collider otherCollider { get { return m_Other; } }
 	}
 
 	public class Collision
@@ -167,21 +127,9 @@ namespace UnityEngine
 		internal ContactPoint[] m_Contacts;
 		internal Vector3 m_RelativeVelocity;
 		public Vector3 relativeVelocity { get { return m_RelativeVelocity; } }
-		public Rigidbody rigidbody { get { return m_Rigidbody; } }
-		public Collider collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Rigidbody != null ? m_Rigidbody.transform : m_Collider.transform; } }
 		public GameObject gameObject { get { return transform.gameObject; } }
 		public ContactPoint[] contacts { get { return m_Contacts; } }
-	}
-
-	public struct RaycastHit
-	{
-		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
-		public float distance { get; set; }
-		public Collider collider { get; internal set; }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public class Joint : Component
@@ -196,17 +144,13 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 		int m_Mask;
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
-		public static int NameToLayer(string layerName) { return layerName == "" ? -1 : Array.IndexOf(names, layerName); }
 	}
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = -5;
 		public const int AllLayers = -1;
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
@@ -232,46 +176,6 @@ namespace UnityEngine
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
 		{
 			return AllColliders().FindAll(c => (layerMask & 1 << c.gameObject.layer) != 0 && c.bounds.SqrDistance(position) <= radius * radius).ToArray();
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return Raycast(new Ray(origin, direction), out RaycastHit hit, distance, layerMask); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			hitInfo = new RaycastHit();
-			bool any = false;
-			foreach (Collider c in AllColliders())
-				if ((layerMask & 1 << c.gameObject.layer) != 0 && !c.isTrigger && Cast(c, ray, distance, out RaycastHit h) && (!any || h.distance < hitInfo.distance))
-				{
-					hitInfo = h;
-					any = true;
-				}
-			return any;
-		}
-		internal static bool Cast(Collider c, Ray ray, float maxDistance, out RaycastHit hit)
-		{
-			hit = new RaycastHit();
-			Bounds b = c.bounds;
-			Vector3 min = b.min, max = b.max, o = ray.origin, d = ray.direction;
-			float near = 0, far = maxDistance;
-			int axis = -1;
-			for (int i = 0; i < 3; i++)
-			{
-				if (Mathf.Abs(d[i]) < 1E-08f)
-				{
-					if (o[i] < min[i] || o[i] > max[i]) return false;
-					continue;
-				}
-				float t1 = (min[i] - o[i]) / d[i], t2 = (max[i] - o[i]) / d[i];
-				if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
-				if (t1 > near) { near = t1; axis = i; }
-				far = Mathf.Min(far, t2);
-				if (near > far) return false;
-			}
-			Vector3 n = Vector3.zero;
-			if (axis >= 0) n[axis] = -Mathf.Sign(d[axis]);
-			hit = new RaycastHit { point = ray.GetPoint(near), normal = n, distance = near, collider = c };
-			return true;
 		}
 
 		// Direction (unit) to move a out of b, and how far; false when they are apart by more than the slop.
@@ -357,7 +261,7 @@ namespace UnityEngine
 					touching.Add(key);
 					Bounds overlap = new Bounds();
 					overlap.SetMinMax(Vector3.Max(bounds[i].min, bounds[j].min), Vector3.Min(bounds[i].max, bounds[j].max));
-					ContactPoint p = new ContactPoint { m_Point = overlap.center, m_Normal = n, m_This = a, m_Other = b };
+					ContactPoint p = new ContactPoint { m_Point = overlap.center, m_Normal = n, m_This = a };
 					bool entered = !contacts.TryGetValue(key, out Contact c);
 					if (entered) contacts[key] = c = new Contact { a = a, b = b, trigger = trigger };
 					c.points = new[] { p };
@@ -383,7 +287,7 @@ namespace UnityEngine
 				return;
 			}
 			Deliver(c.a, ra, "OnCollision" + phase, new Collision { m_Collider = c.b, m_Rigidbody = rb, m_RelativeVelocity = vb - va, m_Contacts = c.points });
-			ContactPoint q = new ContactPoint { m_Point = p.m_Point, m_Normal = -p.m_Normal, m_This = c.b, m_Other = c.a };
+			ContactPoint q = new ContactPoint { m_Point = p.m_Point, m_Normal = -p.m_Normal, m_This = c.b };
 			Deliver(c.b, rb, "OnCollision" + phase, new Collision { m_Collider = c.a, m_Rigidbody = ra, m_RelativeVelocity = va - vb, m_Contacts = new[] { q } });
 		}
 		static void Deliver(Collider self, Rigidbody body, string message, object arg)

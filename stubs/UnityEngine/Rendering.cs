@@ -6,14 +6,9 @@ namespace UnityEngine
 {
 	public class Texture : Object
 	{
-		public int width { get; set; }
-		public int height { get; set; }
 	}
 	public class TextAsset : Object
 	{
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { this.text = text; }
-		public string text { get; private set; }
 	}
 
 	public class Material : Object
@@ -28,7 +23,6 @@ namespace UnityEngine
 			textures = new Dictionary<string, Texture>(source.textures);
 		}
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return textures.TryGetValue("_MainTex", out Texture t) ? t : null; } set { textures["_MainTex"] = value; } }
 		public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }
 		public Color GetColor(string propertyName) { return colors.TryGetValue(propertyName, out Color c) ? c : Color.white; }
 		internal override Object CloneAsset() { return new Material(this); }
@@ -39,8 +33,6 @@ namespace UnityEngine
 		Material m_Shared;
 		[NonSerialized] bool instanced;
 		public bool enabled { get; set; } = true;
-		public int sortingOrder { get; set; }
-		public Material sharedMaterial { get { return m_Shared; } set { m_Shared = value; instanced = false; } }
 		public Material material
 		{
 			get
@@ -54,23 +46,15 @@ namespace UnityEngine
 			}
 			set { m_Shared = value; instanced = true; }
 		}
-		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
 	public class MeshRenderer : Renderer { }
 
 	public class LineRenderer : Renderer
 	{
 		Vector3[] positions = new Vector3[2];
-		public bool useWorldSpace { get; set; } = true;
-		public float startWidth { get; private set; } = 1;
-		public float endWidth { get; private set; } = 1;
-		public Color startColor { get; private set; } = Color.white;
-		public Color endColor { get; private set; } = Color.white;
 		public void SetVertexCount(int count) { Array.Resize(ref positions, count); }
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
 		public Vector3 GetPosition(int index) { return positions[index]; }
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
 	}
 
 
@@ -80,12 +64,7 @@ namespace UnityEngine
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5;
 		public float fieldOfView { get; set; } = 60;
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000;
-		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0);
 		public float aspect { get { return m_Aspect > 0 ? m_Aspect : (float)Screen.width / Screen.height; } set { m_Aspect = value; } }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 
 		public static Camera main
 		{
@@ -123,12 +102,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class Light : Behaviour
-	{
-		public Color color { get; set; } = Color.white;
-		public float intensity { get; set; } = 1;
-	}
-
 	public class ParticleSystem : Component
 	{
 		[NonSerialized] bool playing;
@@ -137,12 +110,10 @@ namespace UnityEngine
 		public bool playOnAwake { get; set; } = true;
 		public bool loop { get; set; } = true;
 		public float duration { get; set; } = 5;
-		public float emissionRate { get; set; } = 10;
 		public bool enableEmission { get; set; } = true;
 		public Color startColor { get; set; } = Color.white;
 		public float startLifetime { get; set; } = 5;
 		public bool isPlaying { get { return playing && (loop || EngineHost.now - startedAt < duration + startLifetime); } }
-		public int particleCount { get { return count; } }
 		public void Play() { Play(true); }
 		public void Play(bool withChildren)
 		{
@@ -150,13 +121,11 @@ namespace UnityEngine
 			playing = true;
 			if (withChildren) foreach (ParticleSystem ps in ChildSystems()) ps.Play(false);
 		}
-		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren)
 		{
 			playing = false;
 			if (withChildren) foreach (ParticleSystem ps in ChildSystems()) ps.Stop(false);
 		}
-		public void Clear() { count = 0; }
 		public void Emit(int count) { this.count += count; }
 		ParticleSystem[] ChildSystems() { return Array.FindAll(GetComponentsInChildren<ParticleSystem>(true), ps => !ReferenceEquals(ps, this)); }
 		internal override void Activated() { if (playOnAwake && !playing) Play(false); }
@@ -167,45 +136,32 @@ namespace UnityEngine
 	{
 		[NonSerialized] int count;
 		public bool emit { get; set; } = true;
-		public int particleCount { get { return count; } }
-		public void Emit() { count++; }
 		public void Emit(int count) { this.count += count; }
-		public void ClearParticles() { count = 0; }
 	}
 
 	public class AudioClip : Object
 	{
 		public int samples { get; private set; }
-		public int channels { get; private set; }
 		public int frequency { get; private set; }
 		public float length { get { return frequency > 0 ? (float)samples / frequency : 0; } }
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
 		{
-			return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+			return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
 		}
 	}
 
 	public class AudioSource : Behaviour
 	{
 		[NonSerialized] bool playing;
-		[NonSerialized] double startedAt, oneShotUntil;
 		public AudioClip clip { get; set; }
-		public float volume { get; set; } = 1;
-		public bool loop { get; set; }
 		public bool playOnAwake { get; set; } = true;
-		public bool isPlaying { get { return playing && clip != null && (loop || EngineHost.now - startedAt < clip.length) || EngineHost.now < oneShotUntil; } }
-		public void Play() { playing = true; startedAt = EngineHost.now; }
-		public void Stop() { playing = false; }
-		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { oneShotUntil = Math.Max(oneShotUntil, EngineHost.now + clip.length); }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1); }
+		public void Play() { playing = true; }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
 		{
 			GameObject go = new GameObject("One shot audio");
 			go.transform.position = position;
 			AudioSource source = go.AddComponent<AudioSource>();
 			source.clip = clip;
-			source.volume = volume;
 			source.Play();
 			Destroy(go, clip.length);
 		}

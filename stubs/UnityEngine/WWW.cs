@@ -10,18 +10,16 @@ namespace UnityEngine
 	{
 		readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 		internal HttpContent Content() { return new FormUrlEncodedContent(fields); }
 	}
 
-	public sealed class WWW : IDisposable
+	public sealed class WWW
 	{
 		static readonly HttpClient client = new HttpClient();
 		readonly Task<HttpResponseMessage> request;
 		string m_Text, m_Error;
 		byte[] m_Bytes;
 
-		public WWW(string url) : this(url, (WWWForm)null) { }
 		public WWW(string url, WWWForm form)
 		{
 			request = form == null ? client.GetAsync(url) : client.PostAsync(url, form.Content());
@@ -46,6 +44,5 @@ namespace UnityEngine
 			m_Text = System.Text.Encoding.UTF8.GetString(m_Bytes);
 		}
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
-		public void Dispose() { }
 	}
 }
