@@ -57,6 +57,7 @@ public class AA12WeaponManagerScript : GunWeaponManager {
 			theTransform.position = launcherPos;
 			
 			if ( boss != null ) {
+				RotateLauncher( theTransform.localPosition - boss.head.transform.position );
 				flipScale = 1.0f;
 				// Flips horizontally so the gun faces the boss. The trigger rotation signs below
 				// depend on flipScale.
@@ -67,7 +68,6 @@ public class AA12WeaponManagerScript : GunWeaponManager {
 				
 				Vector3 scale = theTransform.localScale;
 				theTransform.localScale = new Vector3(flipScale * Mathf.Abs(scale.x), scale.y, scale.z);
-				RotateLauncher( theTransform.localPosition - boss.head.transform.position );
 			}
 			
 			initialAutoFireTimer = coolDownInitialAutoFire;

@@ -112,15 +112,13 @@ public class GunWeaponManager : WeaponManager
 	}
 	
 	/// <summary>
-	/// iDirection points from the aim back to the grip; a mirrored gun (flipScale -1) turns by the
-	/// opposite angle so it still faces its aim.
+	/// Turns the gun along the line of iDirection; its mirroring (flipScale) decides which end of the
+	/// line the muzzle faces, so it may be set before or after.
 	/// </summary>
 	protected void RotateLauncher(Vector3 iDirection)
 	{
-		Vector3 facing = iDirection * -flipScale;
-		facing.z = 0f;
-		float angle = Vector3.Angle(Vector3.right, facing);
-		theTransform.rotation = Quaternion.Euler(0f, 0f, facing.y < 0f ? -angle : angle);
+		float angle = Mathf.Atan2(iDirection.y * Mathf.Sign(iDirection.x), Mathf.Abs(iDirection.x)) * Mathf.Rad2Deg;
+		theTransform.rotation = Quaternion.Euler(0f, 0f, angle);
 	}
 	
 	protected void ReloadGun()
