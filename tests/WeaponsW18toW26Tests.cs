@@ -245,7 +245,7 @@ public class WeaponsW18toW26Tests
 		Do("drag Teapot(Clone) 0.8 0.3 1");
 		float tilt = teapot.transform.rotation.eulerAngles.z;
 		Assert.True(tilt > 1f && tilt < 90f);
-		Assert.Empty(All<WeaponScript>().Where(w => w.name == "CoffeeLiquid(Clone)"));
+		Assert.DoesNotContain(All<WeaponScript>(), w => w.name == "CoffeeLiquid(Clone)");
 		// Held above the boss it tips over and pours a drop every 3 ticks, 10 in all.
 		Do("drag Teapot(Clone) 0.1 1 1");
 		Assert.InRange(teapot.transform.rotation.eulerAngles.z, 90f, 270f);
