@@ -75,6 +75,12 @@ public class GameModel : MonoBehaviour
 		iAPHandler.InitScript(saveFile);
 		// A promotion saved while running goes on: its timer and the HUD's bonus amounts.
 		iAPHandler.CheckAndStartRunningIAPPromotionTimer();
+		// A free-coin task whose link was still open when the game closed is rewarded on start-up.
+		if (playerInfo.needToRewardFreeCoinTaskOnStartUp)
+		{
+			playerInfo.needToRewardFreeCoinTaskOnStartUp = false;
+			adsHandler.RewardFreeCoinTask(playerInfo.currentFreeCoinsTaskType);
+		}
 	}
 
 	public static string GetSaveFilePath()

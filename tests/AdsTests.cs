@@ -76,6 +76,19 @@ public class AdsTests
 	}
 
 	[Fact]
+	public void AFreeCoinTaskLeftOpenWhenTheGameClosedIsRewardedOnStartUp()
+	{
+		Start();
+		Info.currentFreeCoinsTaskType = FreeCoinsTaskType.twitter;
+		Info.needToRewardFreeCoinTaskOnStartUp = true;
+		GameModel.instance.SaveGame();
+		host = new GameHost(StageID.Arcade);
+		Assert.Contains("coins 0 -> 100", Do("status", "click okButton"));
+		Assert.Equal(0, Info.freeCoinTaskLeft[(int)FreeCoinsTaskType.twitter]);
+		Assert.False(Info.needToRewardFreeCoinTaskOnStartUp);
+	}
+
+	[Fact]
 	public void FreeDiamondVideosGrantDiamondsFiveInTenMinutesThenAlertAndCountDown()
 	{
 		Start();
