@@ -84,7 +84,7 @@ public class WeaponManager : MonoBehaviour
 			}
 			WeaponManagerHandler.RemoveWeaponGO(weaponID, weaponPrefab.GetComponent<WeaponScript>().destroyTime);
 		}
-		GameObject weaponGO = registerWeapon ? WeaponManagerHandler.InstantiateWeapon(weaponPrefab) : Instantiate(weaponPrefab) as GameObject;
+		GameObject weaponGO = WeaponManagerHandler.InstantiateWeapon(weaponPrefab, registerWeapon);
 		WeaponScript weaponScript = weaponGO.GetComponent<WeaponScript>();
 		weaponScript.destroyWeaponDelegate += DestroyWeaponHandler;
 		currentWeaponCount++;
