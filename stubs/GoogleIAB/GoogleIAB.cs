@@ -30,7 +30,6 @@ public class GoogleIAB
 		autoVerifySignatures = iShouldVerify;
 	}
 
-	// Prices go up by a dollar in the order the SKUs are asked for: $0.99, $1.99...
 	public static void queryInventory(string[] iSkus)
 	{
 		List<GoogleSkuInfo> skus = new List<GoogleSkuInfo>();
