@@ -1,42 +1,7 @@
-// Stand-in for the Heyzap SDK's interstitial ad: Fetch makes one ad available, Show plays it (nothing is shown).
+// Stand-in for the Heyzap SDK's interstitial ad; it works as HZAd.
 namespace Heyzap
 {
-	public class HZInterstitialAd
+	public class HZInterstitialAd : HZAd<HZInterstitialAd>
 	{
-		public delegate void AdDisplayListener(string adState, string adTag);
-
-		private static AdDisplayListener listener;
-		private static bool available;
-
-		public static void SetDisplayListener(AdDisplayListener iListener)
-		{
-			listener = iListener;
-		}
-
-		public static void Fetch()
-		{
-			available = HeyzapAds.started;
-			Tell(available ? "available" : "fetch_failed");
-		}
-
-		// A shown ad is used up; the SDK then fetches the next one.
-		public static void Show()
-		{
-			if (!available)
-			{
-				Tell("failed");
-				return;
-			}
-			available = false;
-			Tell("show");
-			Tell("hide");
-			Fetch();
-		}
-
-		private static void Tell(string iAdState)
-		{
-			if (listener != null)
-				listener(iAdState, "default");
-		}
 	}
 }
