@@ -1,18 +1,6 @@
-using UnityEngine;
-
 /// <summary>
-/// Added at run time to a leftover effect: destroys its object after destroyTime seconds.
+/// Added at run time to a leftover effect, which sets destroyTime: the timing is AutoDestroyObject's.
 /// </summary>
-public class destroyThisTimed : MonoBehaviour
+public class destroyThisTimed : AutoDestroyObject
 {
-	public float destroyTime = 1f;
-	
-	private void Update()
-	{
-		destroyTime -= Time.deltaTime;
-		if ( destroyTime <= 0f )
-		{
-			Destroy( gameObject );
-		}
-	}
 }
