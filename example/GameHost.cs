@@ -239,8 +239,6 @@ public class GameHost
 		foreach (FundingPanelScript panel in UnityEngine.Object.FindObjectsOfType<FundingPanelScript>())
 			if (seenPanels.Add(panel.GetInstanceID()))
 				Console.WriteLine("funding panel: " + panel.title.text + " | " + panel.description.text + " | " + panel.cheapestPrice.text + " for " + panel.cheapestReward.text + ", " + panel.valuePrice.text + " for " + panel.valueReward.text);
-		if (lastEvent > GA_Wrapper.events.Count)
-			lastEvent = 0;
 		for (; lastEvent < GA_Wrapper.events.Count; lastEvent++)
 			Console.WriteLine("event: " + GA_Wrapper.events[lastEvent]);
 		for (; lastURL < Application.openedURLs.Count; lastURL++)
