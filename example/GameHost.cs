@@ -171,8 +171,8 @@ public class GameHost
 		MethodInfo method = null;
 		object[] args = null;
 		foreach (MethodInfo candidate in component.GetType().GetMethods())
-			if (method == null && candidate.Name == a[3] && candidate.GetParameters().Length == count)
-				args = Arguments(candidate, a, ref method);
+			if (method == null && candidate.Name == a[3] && candidate.GetParameters().Length == count && (args = Arguments(candidate, a)) != null)
+				method = candidate;
 		if (method == null)
 			throw new ArgumentException(a[2] + " has no public " + a[3] + " taking these " + count + " arguments");
 		object result = method.Invoke(component, args);
@@ -183,8 +183,8 @@ public class GameHost
 		EngineHost.Frame();
 	}
 
-	// The arguments converted to iMethod's parameter types (iMethod kept), or null when one does not convert.
-	static object[] Arguments(MethodInfo iMethod, string[] a, ref MethodInfo oMethod)
+	// The arguments converted to iMethod's parameter types, or null when one does not convert.
+	static object[] Arguments(MethodInfo iMethod, string[] a)
 	{
 		ParameterInfo[] parameters = iMethod.GetParameters();
 		object[] args = new object[parameters.Length];
@@ -200,7 +200,6 @@ public class GameHost
 		{
 			return null;
 		}
-		oMethod = iMethod;
 		return args;
 	}
 
