@@ -141,7 +141,7 @@ public class GameHost
 		Finger(iTo, TouchPhase.Ended);
 	}
 
-	static void Finger(Vector3 iWorld, TouchPhase iPhase)
+	public static void Finger(Vector3 iWorld, TouchPhase iPhase)
 	{
 		Vector3 screen = Camera.main.WorldToScreenPoint(new Vector3(iWorld.x, iWorld.y, 0f));
 		Input.SetTouch(new Vector2(screen.x, screen.y), iPhase);

@@ -27,12 +27,6 @@ public class WeaponsW1toW9Tests
 		return UnityEngine.Object.FindObjectsOfType<T>();
 	}
 
-	static void Finger(Vector3 iWorld, TouchPhase iPhase)
-	{
-		Input.SetTouch(Camera.main.WorldToScreenPoint(iWorld), iPhase);
-		EngineHost.Frame();
-	}
-
 	static Vector2 Head { get { return GameScene.boss.head.transform.position; } }
 	static float HP { get { return GameScene.boss.currentHP; } }
 	static float Coins { get { return GameModel.instance.coins; } }
@@ -48,11 +42,11 @@ public class WeaponsW1toW9Tests
 				Run("wait 1", "level 2");
 			float hp = HP, coins = Coins;
 			Vector3 touch = new Vector3(shot % 2 == 0 ? 1.5f : -1.5f, 0.3f, 0f);
-			Finger(touch, TouchPhase.Began);
+			GameHost.Finger(touch, TouchPhase.Began);
 			Vector3 toHead = GameScene.boss.head.transform.position - touch;
 			Assert.True(Vector2.Distance(gun.position, touch + toHead.normalized * 0.3f) < 0.001f);
 			Assert.True(Vector2.Angle(gun.rotation * Vector3.right * Mathf.Sign(gun.localScale.x), Head - (Vector2)gun.position) < 0.5f);
-			Finger(touch, TouchPhase.Ended);
+			GameHost.Finger(touch, TouchPhase.Ended);
 			Assert.Equal(shot == 8 ? 0 : shot == 9 ? 7 : 5, All<GunWeaponScript>().Length);
 			Assert.Equal(GHConst.POS_OFF_SCREEN, gun.position);
 			Run("wait 0.5");

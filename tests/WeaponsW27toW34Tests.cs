@@ -24,13 +24,6 @@ public class WeaponsW27toW34Tests
 		return GameScene.Weapon(iID).GetComponent<WeaponScript>();
 	}
 
-	static void Finger(Vector3 iWorld, TouchPhase iPhase)
-	{
-		Vector3 screen = Camera.main.WorldToScreenPoint(iWorld);
-		Input.SetTouch(new Vector2(screen.x, screen.y), iPhase);
-		EngineHost.Frame();
-	}
-
 	// A sound a second long, so that its one-shot player is still there to be seen.
 	static AudioClip Clip(string iName)
 	{
@@ -71,12 +64,12 @@ public class WeaponsW27toW34Tests
 		TeslaBoltWeaponManagerScript bolt = (TeslaBoltWeaponManagerScript)PlayScene.instance.currentWeaponManager;
 		foreach (Vector3 p in new Vector3[] { new Vector3(1.5f, 0.6f, 0f), new Vector3(0.2f, 1.2f, 0f), new Vector3(1.2f, -0.6f, 0f) })
 		{
-			Finger(p, TouchPhase.Began);
-			Finger(p, TouchPhase.Stationary);
+			GameHost.Finger(p, TouchPhase.Began);
+			GameHost.Finger(p, TouchPhase.Stationary);
 			Vector3 muzzle = bolt.muzzleTransform.position, head = Boss.head.transform.position;
 			Assert.InRange(Vector3.Angle(bolt.lightningCollider.transform.position - muzzle, head - muzzle), 0f, 2f);
 			Assert.Equal(BossExpression.Electrified, Boss.currentExpression);
-			Finger(p, TouchPhase.Ended);
+			GameHost.Finger(p, TouchPhase.Ended);
 			EngineHost.Frame();
 			Assert.Equal(BossExpression.Normal, Boss.currentExpression);
 		}
@@ -98,10 +91,10 @@ public class WeaponsW27toW34Tests
 		Assert.True(gun.chargePS.activeSelf);
 		host.Execute("wait 0.3");
 		Vector3 p = new Vector3(1.5f, 0.5f, 0f);
-		Finger(p, TouchPhase.Began);
+		GameHost.Finger(p, TouchPhase.Began);
 		Assert.False(gun.chargePS.activeSelf);
 		for (int i = 0; i < 18; i++)
-			Finger(p, TouchPhase.Stationary);
+			GameHost.Finger(p, TouchPhase.Stationary);
 		Assert.True(Sounding(gun.chargeSound));
 		Assert.True(Boss.currentHP < 100f);
 	}
