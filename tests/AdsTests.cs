@@ -1,8 +1,8 @@
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // The ad jobs A1-A8 through the host's scene and commands.
 public class AdsTests
@@ -14,16 +14,15 @@ public class AdsTests
 	// A fresh save folder and scene; iQuiet leaves out the download prompt.
 	void Start(bool iQuiet = true)
 	{
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "AdsTests" + Guid.NewGuid());
 		UnityEngine.Random.seed = 7;
-		host = new GameHost(StageID.Arcade);
+		host = TestGame.Start(StageID.Arcade);
 		if (iQuiet)
 			Info.battleRunAdCount = 2;
 	}
 
 	string Do(params string[] iLines)
 	{
-		return string.Concat(iLines.Select(line => host.Execute(line)));
+		return TestGame.Do(host, iLines);
 	}
 
 	// The killing hit, then the death ads' wait and the revival.
@@ -208,7 +207,7 @@ public class AdsTests
 		string said = Do("send GameModel AdsHandler RewardFreeCoinForCheckingOutGames", "wait 2", "send GameModel AdsHandler RewardFreeCoinForCheckingOutGames", "wait 3.9");
 		Assert.DoesNotContain("Congratulations", said);
 		said = Do("wait 0.2");
-		Assert.Single(UnityEngine.Object.FindObjectsOfType<PanelScript>());
+		Assert.Single(All<PanelScript>());
 		Assert.Contains("Thanks for checking out our games! Here are 100 coins!", said);
 		Assert.Contains("coins 0 -> 100", Do("click okButton"));
 		said = Do("send GameModel AdsHandler RewardFreeCoinForCheckingOutGames", "wait 4.1");

@@ -1,7 +1,6 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // The engine stand-in is one static world, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -11,11 +10,10 @@ public class HostTests
 	[Fact]
 	public void RocketSwipedAtTheBossHurtsItAndPays()
 	{
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "HostTests" + Guid.NewGuid());
-		GameHost host = new GameHost(StageID.Arcade);
+		GameHost host = TestGame.Start(StageID.Arcade);
 		UnityEngine.Random.seed = 1;
 		host.Execute("weapon Rocket");
-		WeaponScript rocket = GameScene.Weapon(WeaponID.Rocket).GetComponent<WeaponScript>();
+		WeaponScript rocket = Prefab<WeaponScript>(WeaponID.Rocket);
 		float hp = GameScene.boss.currentHP, coins = GameModel.instance.coins;
 		string said = host.Execute("swipe -1.5 0 0.2 -1") + host.Execute("wait 1");
 		Assert.Equal(hp - rocket.damage[0], GameScene.boss.currentHP);

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // The stage jobs S1-S12, played through the host's scene and commands.
 public class StagesTests
@@ -11,24 +11,18 @@ public class StagesTests
 
 	void Start(StageID iStage)
 	{
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "StagesTests" + Guid.NewGuid());
-		host = new GameHost(iStage);
+		host = TestGame.Start(iStage);
 		UnityEngine.Random.seed = 3;
 	}
 
 	string Run(params string[] iLines)
 	{
-		string said = "";
-		foreach (string line in iLines)
-			said += host.Execute(line);
-		return said;
+		return TestGame.Do(host, iLines);
 	}
 
 	static T Get<T>(string iName) where T : Component { return GameObject.Find(iName).GetComponent<T>(); }
-	static GameObject[] All(string iName) { return Array.FindAll(UnityEngine.Object.FindObjectsOfType<GameObject>(), go => go.name == iName); }
 	static ObjectiveState Objective(ObjectiveID iID) { return GameModel.instance.GetObjectiveInfo(iID).objectiveState; }
 	static int Saved(StageID iStage, StageSavedVar iVar) { return GameModel.instance.GetStageSavedVar(iStage, iVar); }
-	static string SpriteOf(Component iC) { return iC.GetComponent<tk2dSprite>().CurrentSprite.name; }
 	static string Board() { return Get<tk2dTextMesh>("Scoreboard").text; }
 
 	// Runs frames until iDone or iSeconds pass; gives the time it took.
@@ -214,7 +208,7 @@ public class StagesTests
 		Start(StageID.CandyShop);
 		Renderer bg = Get<Renderer>("BackgroundCandies");
 		Run("click BackgroundCandies", "click BackgroundCandies");
-		Rigidbody candy = Assert.Single(UnityEngine.Object.FindObjectsOfType<CandyShopCandyWeaponScript>()).rigidbody;
+		Rigidbody candy = Assert.Single(All<CandyShopCandyWeaponScript>()).rigidbody;
 		Assert.False(bg.enabled);
 		for (int i = 0; i < 8; i++)
 			Throw(candy, 0f);
@@ -228,7 +222,7 @@ public class StagesTests
 		Assert.False(candy);
 		Assert.True(bg.enabled);
 		Run("click BackgroundCandies");
-		Assert.Single(UnityEngine.Object.FindObjectsOfType<CandyShopCandyWeaponScript>());
+		Assert.Single(All<CandyShopCandyWeaponScript>());
 	}
 
 	[Fact]
@@ -242,7 +236,7 @@ public class StagesTests
 		Assert.Equal("CandyShopSpinner2", spinner.CurrentSprite.name);
 		Run("wait 0.3");
 		Assert.Equal("CandyShopSpinner0", spinner.CurrentSprite.name);
-		tk2dSprite gumball = Assert.Single(UnityEngine.Object.FindObjectsOfType<CandyShopGumballWeaponScript>()).GetComponent<tk2dSprite>();
+		tk2dSprite gumball = Assert.Single(All<CandyShopGumballWeaponScript>()).GetComponent<tk2dSprite>();
 		Color colour = gumball.color;
 		Assert.NotEqual(Color.white, colour);
 		Until(() => !gumball, 2f);
@@ -340,11 +334,11 @@ public class StagesTests
 		Start(StageID.FastFood);
 		BossScript boss = GameScene.boss;
 		Assert.Contains("funding panel", Run("click MenuCoin"));
-		Assert.Empty(UnityEngine.Object.FindObjectsOfType<FastFoodFoodWeaponScript>());
+		Assert.Empty(All<FastFoodFoodWeaponScript>());
 		GameModel.instance.AddCoins(15f, IncomeType.None);
 		Run("click MenuCoin");
 		Assert.Equal(5f, GameModel.instance.coins);
-		FastFoodFoodWeaponScript[] food = UnityEngine.Object.FindObjectsOfType<FastFoodFoodWeaponScript>();
+		FastFoodFoodWeaponScript[] food = All<FastFoodFoodWeaponScript>();
 		Assert.Equal(3, food.Length);
 		float[] xs = Array.ConvertAll(food, f => f.rigidbody.velocity.x);
 		Array.Sort(xs);

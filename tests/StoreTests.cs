@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -9,6 +8,7 @@ using GameAnalyticsSDK.Events;
 using GameAnalyticsSDK.Wrapper;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // The store, the funding panel, purchases on both stores and the analytics overloads, through the host.
 public class StoreTests
@@ -18,13 +18,12 @@ public class StoreTests
 	// A new game on the Arcade stage saving under iDir (a fresh temp folder by default).
 	void Start(string iDir = null)
 	{
-		Application.persistentDataPath = iDir ?? Path.Combine(Path.GetTempPath(), "StoreTests" + Guid.NewGuid());
-		host = new GameHost(StageID.Arcade);
+		host = TestGame.Start(StageID.Arcade, iDir);
 	}
 
 	string Do(params string[] iLines)
 	{
-		return string.Concat(iLines.Select(host.Execute));
+		return TestGame.Do(host, iLines);
 	}
 
 	// Runs frames after iSaid until iText is printed: a receipt check waits on the loopback server in real time.
@@ -304,7 +303,7 @@ public class StoreTests
 	[Fact]
 	public void PricesReceiptsAndPromotionComeBackFromTheSaveFile()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "StoreTests" + Guid.NewGuid());
+		string dir = Folder();
 		Start(dir);
 		IAP.savedIAPFormattedPrice[0] = "0,89 €";
 		IAP.savedIAPCurrencyCode = "EUR";

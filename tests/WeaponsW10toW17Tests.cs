@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Object = UnityEngine.Object;
+using static TestGame;
 
 // W10-W17 played from the host on the Arcade stage: the boss lies on the floor, head at x -0.4..0,
 // body at 0.04..0.4, tops at y -1.0 and -0.9. Weapon damage is 10 (15 at level 2), coins 2 a hit.
@@ -16,26 +15,14 @@ public class WeaponsW10toW17Tests
 
 	void Start(WeaponID iWeapon)
 	{
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "W2Tests" + Guid.NewGuid());
-		host = new GameHost(StageID.Arcade);
+		host = TestGame.Start(StageID.Arcade);
 		UnityEngine.Random.seed = 1;
 		host.Execute("weapon " + iWeapon);
 	}
 
 	void Do(params string[] iLines)
 	{
-		foreach (string line in iLines)
-			Assert.DoesNotContain("error", host.Execute(line));
-	}
-
-	static T[] All<T>() where T : Object
-	{
-		return Object.FindObjectsOfType<T>();
-	}
-
-	static T Prefab<T>(WeaponID iWeapon) where T : Component
-	{
-		return GameScene.Weapon(iWeapon).GetComponent<T>();
+		Assert.DoesNotContain("error", TestGame.Do(host, iLines));
 	}
 
 	[Fact]
@@ -166,7 +153,7 @@ public class WeaponsW10toW17Tests
 		Assert.Equal(10f / Mathf.Sqrt(2f), pinata.rigidbody.velocity.x, 3);
 		Do("wait 1");
 		Assert.InRange(pinata.PinataHitPoint, 1f, 299f);
-		Assert.Equal("Pinata", pinata.GetComponent<tk2dSprite>().CurrentSprite.name);
+		Assert.Equal("Pinata", SpriteOf(pinata));
 		// A tap whacks it upward when not auto-aiming, and it cannot be dragged for a while.
 		PlayScene.instance.currentWeaponManager.tapToAutoAim = false;
 		Do("tap 1 0", "wait 0.02");
@@ -177,8 +164,8 @@ public class WeaponsW10toW17Tests
 		Prefab<PinataWeaponScript>(WeaponID.Pinata).PinataHitPoint = 50f;
 		Do("level 2", "swipe -1.5 0 -1.5 -1", "wait 0.5");
 		PinataWeaponScript burst = All<PinataWeaponScript>()[2];
-		Assert.Equal("PinataOpened", burst.GetComponent<tk2dSprite>().CurrentSprite.name);
-		Assert.Equal(50, Array.FindAll(All<GameObject>(), go => go.name == "PinataCandy(Clone)").Length);
+		Assert.Equal("PinataOpened", SpriteOf(burst));
+		Assert.Equal(50, All("PinataCandy(Clone)").Length);
 		Do("wait 3");
 		Assert.False(burst);
 	}

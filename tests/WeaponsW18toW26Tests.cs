@@ -1,8 +1,8 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // Jobs W18-W26 played through the host's scene and commands (Arcade; the boss lies on the floor
 // from x = -0.4, head, to x = 1.1).
@@ -13,8 +13,7 @@ public class WeaponsW18toW26Tests
 
 	void Start(WeaponID iWeapon)
 	{
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "W18to26" + Guid.NewGuid());
-		host = new GameHost(StageID.Arcade);
+		host = TestGame.Start(StageID.Arcade);
 		UnityEngine.Random.seed = 3;
 		Do("weapon " + iWeapon);
 		Mark();
@@ -34,25 +33,15 @@ public class WeaponsW18toW26Tests
 	// The boss was hurt iHits times by iWeapon at level one since Mark.
 	void Hurt(WeaponID iWeapon, int iHits)
 	{
-		WeaponScript weapon = GameScene.Weapon(iWeapon).GetComponent<WeaponScript>();
+		WeaponScript weapon = Prefab<WeaponScript>(iWeapon);
 		Assert.Equal(hp - iHits * weapon.damage[0], GameScene.boss.currentHP);
 		Assert.Equal(coins + iHits * weapon.coinsPerHit[0], GameModel.instance.coins);
 		Mark();
 	}
 
-	static T[] All<T>() where T : UnityEngine.Object
-	{
-		return UnityEngine.Object.FindObjectsOfType<T>();
-	}
-
 	static T One<T>() where T : UnityEngine.Object
 	{
 		return All<T>().Single();
-	}
-
-	static string Sprite(Component iPart)
-	{
-		return iPart.GetComponent<tk2dSprite>().CurrentSprite.name;
 	}
 
 	[Fact]
@@ -70,7 +59,7 @@ public class WeaponsW18toW26Tests
 		while (dog.headJoint.transform.position.x < -0.55f)
 		{
 			EngineHost.Frame();
-			opened |= Sprite(dog.head) == dog.mouthOpenImage;
+			opened |= SpriteOf(dog.head) == dog.mouthOpenImage;
 		}
 		Assert.True(opened);
 		Hurt(WeaponID.RabidDog, 0);
@@ -90,7 +79,7 @@ public class WeaponsW18toW26Tests
 		Do("wait 1");
 		RainArrowsWeaponScript[] arrows = All<RainArrowsWeaponScript>();
 		Assert.Equal(2, arrows.Length);
-		Assert.All(arrows, a => Assert.True(a.transform.parent.name == "BottomWall" && a.rigidbody == null && Sprite(a).StartsWith("RainArrowsWall")));
+		Assert.All(arrows, a => Assert.True(a.transform.parent.name == "BottomWall" && a.rigidbody == null && SpriteOf(a).StartsWith("RainArrowsWall")));
 		Hurt(WeaponID.RainArrows, 0);
 		Do("tap 0.2 0.5");
 		Do("wait 1");
@@ -137,7 +126,7 @@ public class WeaponsW18toW26Tests
 		GameModel.ratedR = true;
 		try
 		{
-			GameScene.Weapon(WeaponID.Rocket).GetComponent<RocketWeaponScript>().chanceToSeverLimbsOnHit[0] = 1f;
+			Prefab<RocketWeaponScript>(WeaponID.Rocket).chanceToSeverLimbsOnHit[0] = 1f;
 			Do("swipe -1.5 0 0.2 -1");
 			while (All<RocketWeaponScript>().Length > 0)
 				EngineHost.Frame();
@@ -166,7 +155,7 @@ public class WeaponsW18toW26Tests
 		Assert.Equal(ObjectiveState.Showing, GameModel.instance.GetObjectiveInfo(ObjectiveID.Objective20).objectiveState);
 		Do("swipe -1.5 1 -0.3 -1.2");
 		Do("wait 0.4");
-		Assert.Equal("Expression_SandInEyes_0", Sprite(GameScene.boss.head));
+		Assert.Equal("Expression_SandInEyes_0", SpriteOf(GameScene.boss.head));
 		Assert.Equal(ObjectiveState.Completed, GameModel.instance.GetObjectiveInfo(ObjectiveID.Objective20).objectiveState);
 		Hurt(WeaponID.SandPile, 0);
 	}

@@ -1,7 +1,7 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // Weapons W1 to W9 used on the boss through the host's scene and commands.
 public class WeaponsW1toW9Tests
@@ -10,21 +10,14 @@ public class WeaponsW1toW9Tests
 
 	void Start(string iWeapon, int iSeed = 1)
 	{
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "W1to9" + Guid.NewGuid());
-		host = new GameHost(StageID.Arcade);
+		host = TestGame.Start(StageID.Arcade);
 		UnityEngine.Random.seed = iSeed;
 		Run("weapon " + iWeapon);
 	}
 
 	void Run(params string[] iLines)
 	{
-		foreach (string line in iLines)
-			host.Execute(line);
-	}
-
-	static T[] All<T>() where T : UnityEngine.Object
-	{
-		return UnityEngine.Object.FindObjectsOfType<T>();
+		TestGame.Do(host, iLines);
 	}
 
 	static Vector2 Head { get { return GameScene.boss.head.transform.position; } }
@@ -72,7 +65,7 @@ public class WeaponsW1toW9Tests
 			Assert.Equal(hit == 9 ? 50f : 10f, hp - HP);
 			Assert.Equal(hit == 9 ? 6f : 2f, Coins - coins);
 			if (hit < 9)
-				Assert.Equal(hit < 3 ? "AcousticGuitar" : hit < 6 ? "AcousticGuitar2" : "AcousticGuitar3", guitar.GetComponent<tk2dSprite>().CurrentSprite.name);
+				Assert.Equal(hit < 3 ? "AcousticGuitar" : hit < 6 ? "AcousticGuitar2" : "AcousticGuitar3", SpriteOf(guitar));
 		}
 		Assert.False(guitar);
 		Assert.NotNull(GameObject.Find("GuitarNeck(Clone)"));
@@ -106,7 +99,7 @@ public class WeaponsW1toW9Tests
 	public void ArabianKnifeBurstsOnAnythingButAKnife()
 	{
 		Start("ArabianKnife");
-		Func<int> bursts = () => Array.FindAll(All<GameObject>(), go => go.name == "explosionPS(Clone)").Length;
+		Func<int> bursts = () => All("explosionPS(Clone)").Length;
 		Run("swipe -1.5 0.5 -0.3 -1", "wait 0.5");
 		Assert.Empty(All<ArabianKnifeCollideScript>());
 		Assert.Equal(1, bursts());

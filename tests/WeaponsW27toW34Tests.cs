@@ -1,7 +1,7 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // W27-W34: the Tesla weapons, the claws, the WeaponScript base rules, wounds, the white light and
 // the rope, through the host's scene and commands.
@@ -11,17 +11,11 @@ public class WeaponsW27toW34Tests
 
 	static GameHost Host(string iWeapon, StageID iStage = StageID.Arcade)
 	{
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "W27to34" + Guid.NewGuid());
-		GameHost host = new GameHost(iStage);
+		GameHost host = TestGame.Start(iStage);
 		UnityEngine.Random.seed = 7;
 		if (iWeapon != null)
 			host.Execute("weapon " + iWeapon);
 		return host;
-	}
-
-	static WeaponScript Prefab(WeaponID iID)
-	{
-		return GameScene.Weapon(iID).GetComponent<WeaponScript>();
 	}
 
 	// A sound a second long, so that its one-shot player is still there to be seen.
@@ -32,12 +26,12 @@ public class WeaponsW27toW34Tests
 
 	static bool Sounding(AudioClip iClip)
 	{
-		return Array.Exists(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.clip == iClip);
+		return Array.Exists(All<AudioSource>(), s => s.clip == iClip);
 	}
 
 	static int Count<T>(Predicate<T> iWhich) where T : UnityEngine.Object
 	{
-		return Array.FindAll(UnityEngine.Object.FindObjectsOfType<T>(), iWhich).Length;
+		return Array.FindAll(All<T>(), iWhich).Length;
 	}
 
 	[Fact]
@@ -126,7 +120,7 @@ public class WeaponsW27toW34Tests
 	public void WeaponHitsOnceForItsLevelWithTheCriticalOfItsAlternateImage()
 	{
 		GameHost host = Host("BB");
-		WeaponScript bb = Prefab(WeaponID.BB);
+		WeaponScript bb = Prefab<WeaponScript>(WeaponID.BB);
 		bb.alternateImageNames = new string[] { "BBGold" };
 		bb.alternateImagePercentage = new float[] { 1f };
 		bb.alternateImageCriticalMultiplier = new float[] { 3f };
@@ -159,7 +153,7 @@ public class WeaponsW27toW34Tests
 		Assert.Contains(BossExpression.Laugh, seen);
 		Assert.Contains(BossExpression.Hurt, seen);
 		Assert.DoesNotContain(Boss.GetComponentsInChildren<BodyPart>(), p => p.rigidbody.velocity.y > 1f);
-		Prefab(WeaponID.BB).damage = new float[] { 200f, 200f };
+		Prefab<WeaponScript>(WeaponID.BB).damage = new float[] { 200f, 200f };
 		host.Execute("tap -1.5 0");
 		host.Execute("wait 0.3");
 		Assert.Contains(Boss.GetComponentsInChildren<BodyPart>(), p => p.rigidbody.velocity.y > 1f);
@@ -173,7 +167,7 @@ public class WeaponsW27toW34Tests
 			GameHost host = Host("BB");
 			GameModel.instance.serverVars.isInReview = mode == 1;
 			GameModel.instance.levelToHaveBlood = mode == 2 ? 2 : 1;
-			WeaponScript bb = Prefab(WeaponID.BB);
+			WeaponScript bb = Prefab<WeaponScript>(WeaponID.BB);
 			bb.woundID = WoundID.Bruise;
 			bb.explosionPSOnBossPrefab[0].name = "BloodSplat";
 			bb.explosionPSOnWallPrefab[0].name = "Dust";
@@ -191,7 +185,7 @@ public class WeaponsW27toW34Tests
 		GameHost host = Host("BB");
 		GameObject remain = new GameObject("Remain");
 		remain.SetActive(false);
-		WeaponScript bb = Prefab(WeaponID.BB);
+		WeaponScript bb = Prefab<WeaponScript>(WeaponID.BB);
 		bb.remainPrefabs = new GameObject[] { remain };
 		bb.explosionForce = 300f;
 		bb.canDetonateOtherObject = true;
@@ -202,7 +196,7 @@ public class WeaponsW27toW34Tests
 		host.Execute("wait 0.1");
 		Shoot(host);
 		Assert.Equal(90f, Boss.currentHP);
-		GameObject stuck = Array.Find(UnityEngine.Object.FindObjectsOfType<GameObject>(), g => g.name == "Remain(Clone)");
+		GameObject stuck = Array.Find(All<GameObject>(), g => g.name == "Remain(Clone)");
 		Assert.NotNull(stuck.transform.parent.GetComponent<BodyPart>());
 		Assert.Contains(Boss.GetComponentsInChildren<BodyPart>(), p => Mathf.Abs(p.rigidbody.velocity.x) > 1f);
 		Assert.False(mine);
@@ -212,7 +206,7 @@ public class WeaponsW27toW34Tests
 	public void WeaponsGoAfterDestroyTimeAndTheDelegateFreesTheManagersCount()
 	{
 		GameHost host = Host("BB");
-		WeaponScript bb = Prefab(WeaponID.BB);
+		WeaponScript bb = Prefab<WeaponScript>(WeaponID.BB);
 		bb.destroyTime = 0.5f;
 		bb.destroyFadeOut = true;
 		bb.destroyFadeOutTime = 0.3f;
@@ -240,7 +234,7 @@ public class WeaponsW27toW34Tests
 			host.Execute("tap -0.2 -0.9");
 			host.Execute("wait 0.35");
 			WoundScript wound = Boss.head.GetComponentInChildren<WoundScript>();
-			names[i] = wound.GetComponent<tk2dSprite>().CurrentSprite.name;
+			names[i] = SpriteOf(wound);
 		}
 		Assert.Equal(new string[] { "Wound_Cut_Face_0", "Wound_Cut_Face_1", "Wound_Cut_Face_2", "Wound_Cut_Face_2" }, names);
 		Assert.Equal(2, Boss.head.GetComponentInChildren<WoundScript>().woundLevel);
