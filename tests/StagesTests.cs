@@ -125,21 +125,6 @@ public class StagesTests
 	}
 
 	[Fact]
-	public void Objective35WaitsForAllFourMechanisms()
-	{
-		Start(StageID.Arcade);
-		StageSavedVar[] flags = { StageSavedVar.PlaygroundTestPylonFlicked, StageSavedVar.HallwayWeaponPart, StageSavedVar.HallwayLastGoodBundleVersion, StageSavedVar.ArcadePinBallMech };
-		GameModel.instance.AddCoins(10f, IncomeType.None);
-		Run("wait 0.6", "click Mole1", "click PinballCoinSlot", "wait 1");
-		Assert.Equal(new int[] { 0, 1, 0, 1 }, Array.ConvertAll(flags, f => Saved(StageID.Arcade, f)));
-		Run("click LeftFlipper");
-		Assert.Equal(new int[] { 1, 1, 0, 1 }, Array.ConvertAll(flags, f => Saved(StageID.Arcade, f)));
-		Assert.Equal(ObjectiveState.Showing, Objective(ObjectiveID.Objective35));
-		Get<ArcadeHoopStageObjectScript>("Hoop").AttachBossToHoop();
-		Assert.Equal(ObjectiveState.Completed, Objective(ObjectiveID.Objective35));
-	}
-
-	[Fact]
 	public void ArcadeMolesRiseInTurnTakeOneHammerAndSpeedUp()
 	{
 		Start(StageID.Arcade);

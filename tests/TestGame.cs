@@ -2,6 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one static world, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // What the test classes share: a new game through the host, its commands, and looks into the scene.
 public static class TestGame
