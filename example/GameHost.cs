@@ -141,7 +141,7 @@ public class GameHost
 		Finger(iTo, TouchPhase.Ended);
 	}
 
-	static void Finger(Vector3 iWorld, TouchPhase iPhase)
+	public static void Finger(Vector3 iWorld, TouchPhase iPhase)
 	{
 		Vector3 screen = Camera.main.WorldToScreenPoint(new Vector3(iWorld.x, iWorld.y, 0f));
 		Input.SetTouch(new Vector2(screen.x, screen.y), iPhase);
@@ -171,8 +171,8 @@ public class GameHost
 		MethodInfo method = null;
 		object[] args = null;
 		foreach (MethodInfo candidate in component.GetType().GetMethods())
-			if (method == null && candidate.Name == a[3] && candidate.GetParameters().Length == count)
-				args = Arguments(candidate, a, ref method);
+			if (method == null && candidate.Name == a[3] && candidate.GetParameters().Length == count && (args = Arguments(candidate, a)) != null)
+				method = candidate;
 		if (method == null)
 			throw new ArgumentException(a[2] + " has no public " + a[3] + " taking these " + count + " arguments");
 		object result = method.Invoke(component, args);
@@ -183,8 +183,8 @@ public class GameHost
 		EngineHost.Frame();
 	}
 
-	// The arguments converted to iMethod's parameter types (iMethod kept), or null when one does not convert.
-	static object[] Arguments(MethodInfo iMethod, string[] a, ref MethodInfo oMethod)
+	// The arguments converted to iMethod's parameter types, or null when one does not convert.
+	static object[] Arguments(MethodInfo iMethod, string[] a)
 	{
 		ParameterInfo[] parameters = iMethod.GetParameters();
 		object[] args = new object[parameters.Length];
@@ -200,7 +200,6 @@ public class GameHost
 		{
 			return null;
 		}
-		oMethod = iMethod;
 		return args;
 	}
 
@@ -239,8 +238,6 @@ public class GameHost
 		foreach (FundingPanelScript panel in UnityEngine.Object.FindObjectsOfType<FundingPanelScript>())
 			if (seenPanels.Add(panel.GetInstanceID()))
 				Console.WriteLine("funding panel: " + panel.title.text + " | " + panel.description.text + " | " + panel.cheapestPrice.text + " for " + panel.cheapestReward.text + ", " + panel.valuePrice.text + " for " + panel.valueReward.text);
-		if (lastEvent > GA_Wrapper.events.Count)
-			lastEvent = 0;
 		for (; lastEvent < GA_Wrapper.events.Count; lastEvent++)
 			Console.WriteLine("event: " + GA_Wrapper.events[lastEvent]);
 		for (; lastURL < Application.openedURLs.Count; lastURL++)

@@ -1,7 +1,7 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // Weapons W1 to W9 used on the boss through the host's scene and commands.
 public class WeaponsW1toW9Tests
@@ -10,27 +10,14 @@ public class WeaponsW1toW9Tests
 
 	void Start(string iWeapon, int iSeed = 1)
 	{
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "W1to9" + Guid.NewGuid());
-		host = new GameHost(StageID.Arcade);
+		host = TestGame.Start(StageID.Arcade);
 		UnityEngine.Random.seed = iSeed;
 		Run("weapon " + iWeapon);
 	}
 
 	void Run(params string[] iLines)
 	{
-		foreach (string line in iLines)
-			host.Execute(line);
-	}
-
-	static T[] All<T>() where T : UnityEngine.Object
-	{
-		return UnityEngine.Object.FindObjectsOfType<T>();
-	}
-
-	static void Finger(Vector3 iWorld, TouchPhase iPhase)
-	{
-		Input.SetTouch(Camera.main.WorldToScreenPoint(iWorld), iPhase);
-		EngineHost.Frame();
+		TestGame.Do(host, iLines);
 	}
 
 	static Vector2 Head { get { return GameScene.boss.head.transform.position; } }
@@ -48,11 +35,11 @@ public class WeaponsW1toW9Tests
 				Run("wait 1", "level 2");
 			float hp = HP, coins = Coins;
 			Vector3 touch = new Vector3(shot % 2 == 0 ? 1.5f : -1.5f, 0.3f, 0f);
-			Finger(touch, TouchPhase.Began);
+			GameHost.Finger(touch, TouchPhase.Began);
 			Vector3 toHead = GameScene.boss.head.transform.position - touch;
 			Assert.True(Vector2.Distance(gun.position, touch + toHead.normalized * 0.3f) < 0.001f);
 			Assert.True(Vector2.Angle(gun.rotation * Vector3.right * Mathf.Sign(gun.localScale.x), Head - (Vector2)gun.position) < 0.5f);
-			Finger(touch, TouchPhase.Ended);
+			GameHost.Finger(touch, TouchPhase.Ended);
 			Assert.Equal(shot == 8 ? 0 : shot == 9 ? 7 : 5, All<GunWeaponScript>().Length);
 			Assert.Equal(GHConst.POS_OFF_SCREEN, gun.position);
 			Run("wait 0.5");
@@ -78,7 +65,7 @@ public class WeaponsW1toW9Tests
 			Assert.Equal(hit == 9 ? 50f : 10f, hp - HP);
 			Assert.Equal(hit == 9 ? 6f : 2f, Coins - coins);
 			if (hit < 9)
-				Assert.Equal(hit < 3 ? "AcousticGuitar" : hit < 6 ? "AcousticGuitar2" : "AcousticGuitar3", guitar.GetComponent<tk2dSprite>().CurrentSprite.name);
+				Assert.Equal(hit < 3 ? "AcousticGuitar" : hit < 6 ? "AcousticGuitar2" : "AcousticGuitar3", SpriteOf(guitar));
 		}
 		Assert.False(guitar);
 		Assert.NotNull(GameObject.Find("GuitarNeck(Clone)"));
@@ -112,7 +99,7 @@ public class WeaponsW1toW9Tests
 	public void ArabianKnifeBurstsOnAnythingButAKnife()
 	{
 		Start("ArabianKnife");
-		Func<int> bursts = () => Array.FindAll(All<GameObject>(), go => go.name == "explosionPS(Clone)").Length;
+		Func<int> bursts = () => All("explosionPS(Clone)").Length;
 		Run("swipe -1.5 0.5 -0.3 -1", "wait 0.5");
 		Assert.Empty(All<ArabianKnifeCollideScript>());
 		Assert.Equal(1, bursts());
