@@ -292,14 +292,8 @@ namespace UnityEngine
 		}
 		static void Deliver(Collider self, Rigidbody body, string message, object arg)
 		{
-			DeliverTo(self.gameObject, message, arg);
-			if (body != null && !ReferenceEquals(body.gameObject, self.gameObject)) DeliverTo(body.gameObject, message, arg);
-		}
-		static void DeliverTo(GameObject go, string message, object arg)
-		{
-			if (!Object.Alive(go) || !go.activeInHierarchy) return;
-			foreach (Component c in go.components.ToArray())
-				if (c is MonoBehaviour mb && Object.Alive(mb)) mb.Call(message, arg);
+			self.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+			if (body != null && !ReferenceEquals(body.gameObject, self.gameObject)) body.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }
