@@ -4,9 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Texture : Object
-	{
-	}
 	public class TextAsset : Object
 	{
 	}
@@ -14,13 +11,11 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		public Material() { }
 		public Material(Material source)
 		{
 			name = source.name;
 			colors = new Dictionary<string, Color>(source.colors);
-			textures = new Dictionary<string, Texture>(source.textures);
 		}
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }
