@@ -163,19 +163,12 @@ namespace UnityEngine
 		internal static readonly Dictionary<(int, int), Contact> contacts = new Dictionary<(int, int), Contact>();
 		const float Slop = 1E-03f;
 
-		static List<Collider> AllColliders()
-		{
-			List<Collider> list = new List<Collider>();
-			foreach (GameObject go in EngineHost.objects)
-				if (go.activeInHierarchy)
-					foreach (Component c in go.components) if (c is Collider col && col.enabled) list.Add(col);
-			return list;
-		}
+		static Collider[] AllColliders() { return Array.FindAll(Object.FindObjectsOfType<Collider>(), c => c.enabled); }
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
 		{
-			return AllColliders().FindAll(c => (layerMask & 1 << c.gameObject.layer) != 0 && c.bounds.SqrDistance(position) <= radius * radius).ToArray();
+			return Array.FindAll(AllColliders(), c => (layerMask & 1 << c.gameObject.layer) != 0 && c.bounds.SqrDistance(position) <= radius * radius);
 		}
 
 		// Direction (unit) to move a out of b, and how far; false when they are apart by more than the slop.
@@ -218,23 +211,19 @@ namespace UnityEngine
 
 		internal static void Step(float dt)
 		{
-			List<Rigidbody> bodies = new List<Rigidbody>();
-			foreach (GameObject go in EngineHost.objects)
-				if (go.activeInHierarchy)
-					foreach (Component c in go.components) if (c is Rigidbody r) bodies.Add(r);
 			Dictionary<Rigidbody, Vector3> before = new Dictionary<Rigidbody, Vector3>(ReferenceEqualityComparer.Instance);
-			foreach (Rigidbody r in bodies)
+			foreach (Rigidbody r in Object.FindObjectsOfType<Rigidbody>())
 			{
 				r.Integrate(dt);
 				before[r] = r.velocity;
 			}
-			List<Collider> cols = AllColliders();
-			Rigidbody[] owner = cols.ConvertAll(c => c.attachedRigidbody).ToArray();
-			for (int i = 0; i < cols.Count; i++)
+			Collider[] cols = AllColliders();
+			Rigidbody[] owner = Array.ConvertAll(cols, c => c.attachedRigidbody);
+			for (int i = 0; i < cols.Length; i++)
 			{
 				Rigidbody r = owner[i];
 				if (r == null || r.isKinematic || cols[i].isTrigger) continue;
-				for (int j = 0; j < cols.Count; j++)
+				for (int j = 0; j < cols.Length; j++)
 				{
 					Rigidbody o = owner[j];
 					if (cols[j].isTrigger || o != null && (!o.isKinematic || o == r)) continue;
@@ -245,9 +234,9 @@ namespace UnityEngine
 				}
 			}
 			HashSet<(int, int)> touching = new HashSet<(int, int)>();
-			Bounds[] bounds = cols.ConvertAll(c => c.bounds).ToArray();
-			for (int i = 0; i < cols.Count; i++)
-				for (int j = i + 1; j < cols.Count; j++)
+			Bounds[] bounds = Array.ConvertAll(cols, c => c.bounds);
+			for (int i = 0; i < cols.Length; i++)
+				for (int j = i + 1; j < cols.Length; j++)
 				{
 					Rigidbody ri = owner[i], rj = owner[j];
 					if (ri == null && rj == null || ri == rj) continue;
