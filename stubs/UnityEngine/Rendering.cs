@@ -1,4 +1,4 @@
-// Part of a headless stand-in of the Unity engine: renderers, materials, cameras, lights, particles and audio (nothing drawn or heard).
+// Part of a headless stand-in of the Unity engine: renderers, materials, cameras, particles and audio (nothing drawn or heard).
 using System;
 using System.Collections.Generic;
 
