@@ -51,11 +51,11 @@ public class TeslaBoltWeaponManagerScript : GunWeaponManager
     {
         if (isShockingBoss && boss != null)
         {
-            // Angle from world up to the muzzle-to-head vector, offset by the muzzle's own z turn
-            // and -90 so the local lightning lines up with it.
+            // Angle from world up to the muzzle-to-head vector, less the muzzle's own z turn (added
+            // back when the gun is mirrored) and 90, so that the local lightning points at the head.
             Vector3 vec = muzzleTransform.position - boss.head.transform.position;
             float angle = Vector3.Angle(vec, Vector3.up);
-            lightning.gameObject.transform.localEulerAngles = new Vector3(0, 0, angle + muzzleTransform.eulerAngles.z-90f);
+            lightning.gameObject.transform.localEulerAngles = new Vector3(0, 0, angle - flipScale * muzzleTransform.eulerAngles.z-90f);
         }
     }
 

@@ -56,7 +56,7 @@ public class WeaponsW27toW34Tests
 	{
 		Host("TeslaBolt");
 		TeslaBoltWeaponManagerScript bolt = (TeslaBoltWeaponManagerScript)PlayScene.instance.currentWeaponManager;
-		foreach (Vector3 p in new Vector3[] { new Vector3(1.5f, 0.6f, 0f), new Vector3(0.2f, 1.2f, 0f), new Vector3(1.2f, -0.6f, 0f) })
+		foreach (Vector3 p in new Vector3[] { new Vector3(1.5f, 0.6f, 0f), new Vector3(0.2f, 1.2f, 0f), new Vector3(1.2f, -0.6f, 0f), new Vector3(-1.5f, -0.2f, 0f), new Vector3(-1.5f, 0.6f, 0f) })
 		{
 			GameHost.Finger(p, TouchPhase.Began);
 			GameHost.Finger(p, TouchPhase.Stationary);
