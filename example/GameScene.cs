@@ -364,7 +364,7 @@ public static class GameScene
 			C<WeaponScript>(w).explosionTorque = 500f; });
 		W(WeaponID.FastFoodMouse, null, typeof(FastFoodMouseWeaponScript), "kb", (w, m) => C<FastFoodMouseWeaponScript>(w).endPosition = new Vector3(1.2f, -1.09f, 0f));
 		W(WeaponID.Pendulum, null, typeof(PendulumWeaponScript), "t", null);
-		W(WeaponID.PepperSpray, null, typeof(PepperSprayWeaponScript), "ktd", (w, m) => C<WeaponScript>(w).explosionForce = 2f);
+		W(WeaponID.PepperSpray, null, typeof(PepperSprayWeaponScript), "ktd", (w, m) => C<WeaponScript>(w).explosionForce = 5f);
 		W(WeaponID.Piano, typeof(PianoWeaponManager), typeof(PianoWeaponScript), "rb", (w, m) => {
 			GameObject damageBox = Part(w, "DamageBox", Vector3.down * 0.15f, typeof(PianoPassthroughDamageScript));
 			Box(damageBox, 0.3f, 0.1f, true);

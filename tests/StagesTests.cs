@@ -110,6 +110,8 @@ public class StagesTests
 		Run("wait 2");
 		Vector3 hoop = GameObject.Find("Hoop").transform.position;
 		Assert.Equal(new Vector2(hoop.x, hoop.y), (Vector2)boss.head.transform.position);
+		// The whole boss came along: the body is joined to the head where it was.
+		Assert.InRange(Vector2.Distance(boss.body.transform.position, hoop), 0.3f, 0.6f);
 		Assert.True(boss.head.rigidbody.isKinematic);
 		Assert.Equal(15f + 30f + 10f, GameModel.instance.coins);
 		Assert.Equal("000030", Board());
@@ -120,6 +122,7 @@ public class StagesTests
 		// After useTime the flippers go down and the slot takes a coin again.
 		Run("wait 8");
 		Assert.Equal(down, flippers.position.y, 3);
+		Assert.All(boss.GetComponentsInChildren<BodyPart>(), p => Assert.InRange(p.transform.position.y, GameScene.FLOOR_Y, GameScene.FLOOR_Y + 0.3f));
 		Run("click PinballCoinSlot");
 		Assert.Equal(45f, GameModel.instance.coins);
 	}
@@ -374,7 +377,7 @@ public class StagesTests
 		Assert.Equal(80f, boss.currentHP);
 		Assert.Equal(ObjectiveState.Completed, Objective(ObjectiveID.Objective15));
 		EngineHost.Frame();
-		Assert.True(boss.body.rigidbody.velocity.y > 4f);
+		Assert.True(BossVelocity().y > 0.5f);
 		Run("wait 0.3");
 		Assert.True(cube.transform.localScale.y < 0.9f);
 		Run("wait 0.4");

@@ -43,6 +43,13 @@ public static class TestGame
 		return GameScene.Weapon(iWeapon).GetComponent<T>();
 	}
 
+	// The boss's parts are joined, so a push on one shows in their mean velocity.
+	public static Vector3 BossVelocity()
+	{
+		BodyPart[] parts = GameScene.boss.GetComponentsInChildren<BodyPart>();
+		return parts.Aggregate(Vector3.zero, (sum, part) => sum + part.rigidbody.velocity) / parts.Length;
+	}
+
 	public static string SpriteOf(Component iC)
 	{
 		return iC.GetComponent<tk2dSprite>().CurrentSprite.name;

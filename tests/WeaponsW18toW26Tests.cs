@@ -140,6 +140,12 @@ public class WeaponsW18toW26Tests
 		// Only the body is hurt (once); the limbs in the 1-unit radius are severed, the far foot not.
 		Hurt(WeaponID.Rocket, 1);
 		Assert.Equal(new string[] { "head", "leftHand", "rightHand", "leftFoot" }, All<BodyPart>().Where(p => p.transform.parent == null).Select(p => p.name).ToArray());
+		// The far foot stays joined to the body where it was; the severed head goes its own way.
+		Func<string, Vector3> fromBody = name => GameObject.Find(name).transform.position - GameScene.boss.body.transform.position;
+		Vector3 foot = fromBody("rightFoot"), head = fromBody("head");
+		Do("wait 1");
+		Assert.InRange(Vector3.Distance(foot, fromBody("rightFoot")), 0f, 0.01f);
+		Assert.True(Vector3.Distance(head, fromBody("head")) > 0.1f);
 		GameObject smoke = GameObject.Find("smokeRemainPS");
 		Assert.True(smoke.transform.parent == null && !smoke.particleSystem.enableEmission);
 		Do("wait 2");

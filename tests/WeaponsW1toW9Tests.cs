@@ -157,20 +157,17 @@ public class WeaponsW1toW9Tests
 			Run("drag Crowbar(Clone) " + x + (hit == 0 ? " -0.7" : " 0.3") + " 0.1", "drag Crowbar(Clone) " + x + " -1.2");
 			Assert.Equal(10f, hp - HP);
 			hypnotised += GameScene.boss.currentExpression == BossExpression.Hypnotised ? 1 : 0;
-			float[] last = { 0f, 0f }, v = { 0f, 0f };
+			// Head and body are pushed alike; the joined boss shows the pushes in its mean velocity.
+			float last = 0f;
 			int pulses = 0;
 			for (int frame = 0; frame < 12; frame++)
 			{
-				Rigidbody[] parts = { GameScene.boss.head.rigidbody, GameScene.boss.body.rigidbody };
-				float[] before = { parts[0].velocity.x, parts[1].velocity.x };
+				float before = BossVelocity().x;
 				EngineHost.Frame();
-				for (int i = 0; i < 2; i++)
-				{
-					float dv = parts[i].velocity.x - before[i];
-					Assert.True(dv == 0f || hit > 0 && dv * last[i] <= 0f && (last[i] == 0f || Mathf.Abs(dv) < Mathf.Abs(last[i])));
-					pulses += dv != 0f ? 1 : 0;
-					last[i] = dv != 0f ? dv : last[i];
-				}
+				float dv = BossVelocity().x - before;
+				Assert.True(Mathf.Abs(dv) < 1E-4f || hit > 0 && dv * last <= 0f && (last == 0f || Mathf.Abs(dv) < Mathf.Abs(last)));
+				pulses += Mathf.Abs(dv) < 1E-4f ? 0 : 1;
+				last = Mathf.Abs(dv) < 1E-4f ? last : dv;
 			}
 			Assert.True(hit == 0 ? pulses == 0 : pulses >= 6);
 		}
@@ -187,7 +184,7 @@ public class WeaponsW1toW9Tests
 			EngineHost.Frame();
 		Assert.True(cub.rigidbody.velocity.x > 0f);
 		EngineHost.Frame();
-		Assert.True(GameScene.boss.body.rigidbody.velocity.y > 4f);
+		Assert.True(BossVelocity().y > 0.5f);
 		while (cub.rigidbody.velocity.x >= 0f)
 			EngineHost.Frame();
 		Assert.True(cub.transform.position.x > 1.9f && cub.transform.localScale.x < 0f);
@@ -260,11 +257,19 @@ public class WeaponsW1toW9Tests
 		Run("drag Drill(Clone) -0.2 -1.2 0.1");
 		Assert.Equal(hp - 20f, HP);
 		Assert.NotNull(drill.GetComponentInChildren<FixedJoint>());
-		Run("wait 2.2");
+		// Latched, the drill goes where the head is moved; detached, it stays.
+		float drillX = drill.transform.position.x;
+		GHTool.MoveBy(GameScene.boss.head.gameObject, Vector3.left * 0.5f, 0.2f);
+		Run("wait 0.3");
+		Assert.InRange(drillX - drill.transform.position.x, 0.4f, 0.6f);
+		Run("wait 1.9");
 		Assert.Equal(hp - 60f, HP);
 		Assert.Null(drill.GetComponentInChildren<FixedJoint>());
 		Assert.NotNull(GameObject.Find("detachExplosionPrefab(Clone)"));
+		Vector3 detached = drill.transform.position;
+		GHTool.MoveBy(GameScene.boss.head.gameObject, Vector3.right, 0.2f);
 		Run("wait 1");
+		Assert.Equal(detached, drill.transform.position);
 		Assert.Equal(hp - 60f, HP);
 	}
 }

@@ -109,6 +109,18 @@ public class WeaponsW27toW34Tests
 		Assert.Equal(2f, GameModel.instance.coins);
 	}
 
+	// The joined boss's mean lift in the frame a shot hits it.
+	static float LiftOnHit(GameHost iHost)
+	{
+		float hp = Boss.currentHP;
+		iHost.Execute("tap -1.5 0");
+		for (int i = 0; i < 25 && Boss.currentHP == hp; i++)
+			EngineHost.Frame();
+		float lift = BossVelocity().y;
+		iHost.Execute("wait 0.5");
+		return lift;
+	}
+
 	// Shoots one BB by a tap and waits for it to land.
 	static void Shoot(GameHost iHost)
 	{
@@ -146,17 +158,14 @@ public class WeaponsW27toW34Tests
 		BossExpression[] seen = new BossExpression[12];
 		for (int i = 0; i < seen.Length; i++)
 		{
-			Shoot(host);
+			Assert.True(LiftOnHit(host) < 0.3f);
 			seen[i] = Boss.currentExpression;
 		}
 		Assert.Equal(10000f - 10f * seen.Length, Boss.currentHP);
 		Assert.Contains(BossExpression.Laugh, seen);
 		Assert.Contains(BossExpression.Hurt, seen);
-		Assert.DoesNotContain(Boss.GetComponentsInChildren<BodyPart>(), p => p.rigidbody.velocity.y > 1f);
 		Prefab<WeaponScript>(WeaponID.BB).damage = new float[] { 200f, 200f };
-		host.Execute("tap -1.5 0");
-		host.Execute("wait 0.3");
-		Assert.Contains(Boss.GetComponentsInChildren<BodyPart>(), p => p.rigidbody.velocity.y > 1f);
+		Assert.True(LiftOnHit(host) > 0.3f);
 	}
 
 	[Fact]

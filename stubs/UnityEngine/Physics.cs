@@ -17,6 +17,11 @@ namespace UnityEngine
 	{
 		[NonSerialized] Vector3 m_Velocity, m_AngularVelocity;
 		[NonSerialized] internal Vector3 accel, dv, angAccel, dw;
+		// Where the last step left it, and who leads in a joint this step: 2 moved by the game since, 1 kinematic, 0 free.
+		[NonSerialized] internal bool stepped;
+		[NonSerialized] internal Vector3 stepLocal;
+		[NonSerialized] internal Transform stepParent;
+		[NonSerialized] internal int lead;
 		public float mass { get; set; } = 1;
 		public float drag { get; set; }
 		public float angularDrag { get; set; } = 0.05f;
@@ -132,12 +137,39 @@ namespace UnityEngine
 		public ContactPoint[] contacts { get { return m_Contacts; } }
 	}
 
+	// A joint holds its place from its connected body (in world axes, as when they were joined). The end that
+	// leads stays and the other follows at its speed: a body the game moved since the last step leads, then a
+	// kinematic one or an end with no body; two free bodies share the move and their momentum.
 	public class Joint : Component
 	{
-		public Rigidbody connectedBody { get; set; }
+		Rigidbody m_ConnectedBody;
+		Vector3 offset;
+		public Rigidbody connectedBody
+		{
+			get { return m_ConnectedBody; }
+			set { m_ConnectedBody = value; if (value != null) offset = transform.position - value.transform.position; }
+		}
 		public float breakForce { get; set; } = Mathf.Infinity;
 		public Vector3 anchor { get; set; }
 		public Vector3 axis { get; set; } = Vector3.right;
+
+		internal void Hold()
+		{
+			Rigidbody a = GetComponentInParent<Rigidbody>(), b = connectedBody;
+			if (b == null || !b.go.activeInHierarchy || a == b) return;
+			int la = a != null ? a.lead : 1, lb = b.lead;
+			float wa = a != null && (la < lb || la + lb == 0) ? 1 / a.mass : 0, wb = lb < la || la + lb == 0 ? 1 / b.mass : 0;
+			if (wa + wb == 0) return;
+			Vector3 error = b.transform.position + offset - transform.position;
+			Vector3 va = a == null || a.isKinematic ? Vector3.zero : a.velocity, vb = b.isKinematic ? Vector3.zero : b.velocity;
+			Vector3 v = (va * wb + vb * wa) / (wa + wb);
+			if (wa > 0) a.transform.position += error * (wa / (wa + wb));
+			if (wb > 0) b.transform.position -= error * (wb / (wa + wb));
+			if (wa > 0 && !a.isKinematic) a.velocity = v;
+			if (wb > 0 && !b.isKinematic) b.velocity = v;
+			if (a != null) a.lead = Math.Max(a.lead, lb);
+			b.lead = Math.Max(lb, la);
+		}
 	}
 	public class FixedJoint : Joint { }
 	public class HingeJoint : Joint { }
@@ -212,11 +244,15 @@ namespace UnityEngine
 		internal static void Step(float dt)
 		{
 			Dictionary<Rigidbody, Vector3> before = new Dictionary<Rigidbody, Vector3>(ReferenceEqualityComparer.Instance);
-			foreach (Rigidbody r in Object.FindObjectsOfType<Rigidbody>())
+			Rigidbody[] bodies = Object.FindObjectsOfType<Rigidbody>();
+			foreach (Rigidbody r in bodies)
 			{
+				r.lead = r.stepped && ReferenceEquals(r.transform.parentT, r.stepParent) && r.transform.localPosition != r.stepLocal ? 2 : r.isKinematic ? 1 : 0;
 				r.Integrate(dt);
 				before[r] = r.velocity;
 			}
+			for (int pass = 0; pass < 4; pass++)
+				foreach (Joint j in Object.FindObjectsOfType<Joint>()) j.Hold();
 			Collider[] cols = AllColliders();
 			Rigidbody[] owner = Array.ConvertAll(cols, c => c.attachedRigidbody);
 			for (int i = 0; i < cols.Length; i++)
@@ -232,6 +268,12 @@ namespace UnityEngine
 					float into = Vector3.Dot(r.velocity, n);
 					if (into < 0) r.velocity -= n * into;
 				}
+			}
+			foreach (Rigidbody r in bodies)
+			{
+				r.stepped = true;
+				r.stepLocal = r.transform.localPosition;
+				r.stepParent = r.transform.parentT;
 			}
 			HashSet<(int, int)> touching = new HashSet<(int, int)>();
 			Bounds[] bounds = Array.ConvertAll(cols, c => c.bounds);
