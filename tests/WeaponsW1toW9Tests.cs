@@ -165,9 +165,10 @@ public class WeaponsW1toW9Tests
 				float before = BossVelocity().x;
 				EngineHost.Frame();
 				float dv = BossVelocity().x - before;
-				Assert.True(Mathf.Abs(dv) < 1E-4f || hit > 0 && dv * last <= 0f && (last == 0f || Mathf.Abs(dv) < Mathf.Abs(last)));
-				pulses += Mathf.Abs(dv) < 1E-4f ? 0 : 1;
-				last = Mathf.Abs(dv) < 1E-4f ? last : dv;
+				bool pulse = Mathf.Abs(dv) >= 1E-4f;
+				Assert.True(!pulse || hit > 0 && dv * last <= 0f && (last == 0f || Mathf.Abs(dv) < Mathf.Abs(last)));
+				pulses += pulse ? 1 : 0;
+				last = pulse ? dv : last;
 			}
 			Assert.True(hit == 0 ? pulses == 0 : pulses >= 6);
 		}

@@ -251,8 +251,9 @@ namespace UnityEngine
 				r.Integrate(dt);
 				before[r] = r.velocity;
 			}
+			Joint[] joints = Object.FindObjectsOfType<Joint>();
 			for (int pass = 0; pass < 4; pass++)
-				foreach (Joint j in Object.FindObjectsOfType<Joint>()) j.Hold();
+				foreach (Joint j in joints) j.Hold();
 			Collider[] cols = AllColliders();
 			Rigidbody[] owner = Array.ConvertAll(cols, c => c.attachedRigidbody);
 			for (int i = 0; i < cols.Length; i++)
