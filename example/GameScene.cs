@@ -331,7 +331,7 @@ public static class GameScene
 			C<CrowWeaponScript>(w).destroyTime = 0f;
 			C<CrowWeaponScript>(w).birdImage = Sprite(Part(w, "birdImage", Vector3.zero, typeof(GHSpriteAnimationScript)));
 			C<GHSpriteAnimationScript>(C<CrowWeaponScript>(w).birdImage).frameNames = new string[] { "Crow1", "Crow2" }; });
-		W(WeaponID.Crowbar, null, typeof(CrowbarMeleeWeaponScript), "rbd", (w, m) => C<CrowbarMeleeWeaponScript>(w).vibrateForce = new float[] { 50f, 50f });
+		W(WeaponID.Crowbar, null, typeof(CrowbarMeleeWeaponScript), "rbd", (w, m) => C<CrowbarMeleeWeaponScript>(w).vibrateForce = new float[] { 500f, 500f });
 		W(WeaponID.Cub, typeof(CubWeaponManager), typeof(CubWeaponScript), "rbd", (w, m) => {
 			CubWeaponScript cub = C<CubWeaponScript>(w);
 			cub.shovel = Sprite(Part(w, "Shovel", new Vector3(0.15f, -0.05f, 0f)));
@@ -346,7 +346,8 @@ public static class GameScene
 			cub.AcceptedWeaponIDs = new WeaponID[] { WeaponID.BB, WeaponID.Dumbbell, WeaponID.Rocket, WeaponID.ScaryLantern };
 			cub.shovelUpImage = "CubShovelUp";
 			cub.shovelDownImage = "CubShovelDown";
-			cub.shovelForce = cub.shovelForceObj = 5f; });
+			cub.shovelForce = 25f;
+			cub.shovelForceObj = 5f; });
 		W(WeaponID.Cupid, typeof(CupidWeaponManagerScript), typeof(CupidArrowWeaponScript), "rt", (w, m) => C<WeaponScript>(w).explosionTorque = 30f);
 		W(WeaponID.Drill, null, typeof(DrillWeaponScript), "ktd", null);
 		W(WeaponID.DrumCymbal, null, typeof(DrumCymbalWeaponScript), "t", (w, m) => {
@@ -360,11 +361,11 @@ public static class GameScene
 		W(WeaponID.EarthSpell, typeof(EarthSpellWeaponManager), typeof(EarthSpellWeaponScript), "", null);
 		W(WeaponID.FastFoodFood, null, typeof(FastFoodFoodWeaponScript), "rb", null);
 		W(WeaponID.FastFoodIceCube, null, typeof(FastFoodIceCubeWeaponScript), "rb", (w, m) => {
-			C<WeaponScript>(w).explosionForce = 300f;
+			C<WeaponScript>(w).explosionForce = 1000f;
 			C<WeaponScript>(w).explosionTorque = 500f; });
 		W(WeaponID.FastFoodMouse, null, typeof(FastFoodMouseWeaponScript), "kb", (w, m) => C<FastFoodMouseWeaponScript>(w).endPosition = new Vector3(1.2f, -1.09f, 0f));
 		W(WeaponID.Pendulum, null, typeof(PendulumWeaponScript), "t", null);
-		W(WeaponID.PepperSpray, null, typeof(PepperSprayWeaponScript), "ktd", (w, m) => C<WeaponScript>(w).explosionForce = 5f);
+		W(WeaponID.PepperSpray, null, typeof(PepperSprayWeaponScript), "ktd", (w, m) => C<WeaponScript>(w).explosionForce = 2f);
 		W(WeaponID.Piano, typeof(PianoWeaponManager), typeof(PianoWeaponScript), "rb", (w, m) => {
 			GameObject damageBox = Part(w, "DamageBox", Vector3.down * 0.15f, typeof(PianoPassthroughDamageScript));
 			Box(damageBox, 0.3f, 0.1f, true);

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The start: the host example runs the game (issue 6).
+// The start: the host example runs the game (issue 6); its drag carries the joined boss (issue 17).
 public class HostTests
 {
 	[Fact]
@@ -16,5 +16,15 @@ public class HostTests
 		Assert.Equal(hp - rocket.damage[0], GameScene.boss.currentHP);
 		Assert.Equal(coins + rocket.coinsPerHit[0], GameModel.instance.coins);
 		Assert.Contains("boss HP " + hp + " -> " + GameScene.boss.currentHP, said);
+	}
+
+	[Fact]
+	public void ADraggedHeadCarriesTheJoinedBossAndItStaysWhereTheFingerStops()
+	{
+		TestGame.Do(TestGame.Start(StageID.Arcade), "drag head -0.8 -1.2 0.1", "wait 0.5");
+		Assert.Equal(-0.8f, GameScene.boss.head.transform.position.x, 0.05f);
+		Assert.Equal(0.42f, GameScene.boss.body.transform.position.x - GameScene.boss.head.transform.position.x, 0.005f);
+		foreach (BodyPart part in TestGame.All<BodyPart>())
+			Assert.True(part.rigidbody.velocity.magnitude < 0.01f);
 	}
 }

@@ -367,6 +367,7 @@ public class StagesTests
 	{
 		Start(StageID.FastFood);
 		BossScript boss = GameScene.boss;
+		float lay = boss.body.transform.position.y;
 		Run("weapon FastFoodIceCube", "swipe -0.1 0 -0.05 -1");
 		FastFoodIceCubeWeaponScript cube = UnityEngine.Object.FindObjectOfType<FastFoodIceCubeWeaponScript>();
 		// Through head and body on the way down: one hurt, the second part falls in the cooldown.
@@ -376,9 +377,10 @@ public class StagesTests
 		Until(() => boss.currentHP < 90f, 2f);
 		Assert.Equal(80f, boss.currentHP);
 		Assert.Equal(ObjectiveState.Completed, Objective(ObjectiveID.Objective15));
-		EngineHost.Frame();
-		Assert.True(BossVelocity().y > 0.5f);
-		Run("wait 0.3");
+		float top = lay;
+		for (int frame = 0; frame < 16; frame++, top = Mathf.Max(top, boss.body.transform.position.y))
+			EngineHost.Frame();
+		Assert.True(top - lay >= 0.3f);
 		Assert.True(cube.transform.localScale.y < 0.9f);
 		Run("wait 0.4");
 		Assert.False(cube);

@@ -153,20 +153,24 @@ public class WeaponsW1toW9Tests
 		int hypnotised = 0;
 		for (int hit = 0; hit < 4; hit++)
 		{
-			float hp = HP, x = GameScene.boss.head.transform.position.x;
-			Run("drag Crowbar(Clone) " + x + (hit == 0 ? " -0.7" : " 0.3") + " 0.1", "drag Crowbar(Clone) " + x + " -1.2");
+			// The pushes leave the boss sliding (no floor friction): its head is dragged back under the crowbar.
+			Run("drag head -0.2 -1.2 0.1");
+			float hp = HP;
+			Run("drag Crowbar(Clone) -0.2" + (hit == 0 ? " -0.7" : " 0.3") + " 0.1", "drag Crowbar(Clone) -0.2 -1.2");
 			Assert.Equal(10f, hp - HP);
 			hypnotised += GameScene.boss.currentExpression == BossExpression.Hypnotised ? 1 : 0;
-			// Head and body are pushed alike; the joined boss shows the pushes in its mean velocity.
 			float last = 0f;
 			int pulses = 0;
 			for (int frame = 0; frame < 12; frame++)
 			{
-				float before = BossVelocity().x;
+				// Head and body are pushed alike; the joined boss shows the pushes in its mean velocity, and the
+				// first pushes change the head's own speed by at least 1.
+				float before = BossVelocity().x, headBefore = GameScene.boss.head.rigidbody.velocity.x;
 				EngineHost.Frame();
 				float dv = BossVelocity().x - before;
 				bool pulse = Mathf.Abs(dv) >= 1E-4f;
 				Assert.True(!pulse || hit > 0 && dv * last <= 0f && (last == 0f || Mathf.Abs(dv) < Mathf.Abs(last)));
+				Assert.True(!pulse || pulses >= 3 || Mathf.Abs(GameScene.boss.head.rigidbody.velocity.x - headBefore) >= 1f);
 				pulses += pulse ? 1 : 0;
 				last = pulse ? dv : last;
 			}
@@ -185,7 +189,7 @@ public class WeaponsW1toW9Tests
 			EngineHost.Frame();
 		Assert.True(cub.rigidbody.velocity.x > 0f);
 		EngineHost.Frame();
-		Assert.True(BossVelocity().y > 0.5f);
+		Assert.True(GameScene.boss.body.rigidbody.velocity.y >= 3f);
 		while (cub.rigidbody.velocity.x >= 0f)
 			EngineHost.Frame();
 		Assert.True(cub.transform.position.x > 1.9f && cub.transform.localScale.x < 0f);

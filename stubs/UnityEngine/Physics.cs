@@ -17,8 +17,9 @@ namespace UnityEngine
 	{
 		[NonSerialized] Vector3 m_Velocity, m_AngularVelocity;
 		[NonSerialized] internal Vector3 accel, dv, angAccel, dw;
-		// Where the last step left it, and who leads in a joint this step: 2 moved by the game since, 1 kinematic, 0 free.
-		[NonSerialized] internal bool stepped;
+		// Where the last step left it, and who leads in a joint this step: 2 moved or its velocity set by the game
+		// since, 1 kinematic, 0 free.
+		[NonSerialized] internal bool stepped, velocitySet;
 		[NonSerialized] internal Vector3 stepLocal;
 		[NonSerialized] internal Transform stepParent;
 		[NonSerialized] internal int lead;
@@ -29,7 +30,7 @@ namespace UnityEngine
 		public bool useGravity { get; set; } = true;
 		public bool isKinematic { get; set; }
 		public RigidbodyConstraints constraints { get; set; }
-		public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
+		public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; velocitySet = true; } }
 		public Vector3 angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; } }
 		public Vector3 worldCenterOfMass { get { return transform.position; } }
 
@@ -138,8 +139,8 @@ namespace UnityEngine
 	}
 
 	// A joint holds its place from its connected body (in world axes, as when they were joined). The end that
-	// leads stays and the other follows at its speed: a body the game moved since the last step leads, then a
-	// kinematic one or an end with no body; two free bodies share the move and their momentum.
+	// leads stays and the other follows at its speed: a body the game moved or set the velocity of since the last
+	// step leads, then a kinematic one or an end with no body; two free bodies share the move and their momentum.
 	public class Joint : Component
 	{
 		Rigidbody m_ConnectedBody;
@@ -247,7 +248,7 @@ namespace UnityEngine
 			Rigidbody[] bodies = Object.FindObjectsOfType<Rigidbody>();
 			foreach (Rigidbody r in bodies)
 			{
-				r.lead = r.stepped && ReferenceEquals(r.transform.parentT, r.stepParent) && r.transform.localPosition != r.stepLocal ? 2 : r.isKinematic ? 1 : 0;
+				r.lead = r.velocitySet || r.stepped && ReferenceEquals(r.transform.parentT, r.stepParent) && r.transform.localPosition != r.stepLocal ? 2 : r.isKinematic ? 1 : 0;
 				r.Integrate(dt);
 				before[r] = r.velocity;
 			}
@@ -275,6 +276,7 @@ namespace UnityEngine
 				r.stepped = true;
 				r.stepLocal = r.transform.localPosition;
 				r.stepParent = r.transform.parentT;
+				r.velocitySet = false;
 			}
 			HashSet<(int, int)> touching = new HashSet<(int, int)>();
 			Bounds[] bounds = Array.ConvertAll(cols, c => c.bounds);
