@@ -57,7 +57,7 @@ public class AA12WeaponManagerScript : GunWeaponManager {
 			theTransform.position = launcherPos;
 			
 			if ( boss != null ) {
-				RotateLauncher( theTransform.localPosition - boss.head.transform.position );
+				RotateLauncher( theTransform.position - boss.head.transform.position );
 				flipScale = 1.0f;
 				// Flips horizontally so the gun faces the boss. The trigger rotation signs below
 				// depend on flipScale.

@@ -48,9 +48,8 @@ public class AcousticGuitarWeaponScript : SwordActionMeleeWeaponScript {
 			foreach (GameObject prefab in guitarPiecePrefabs) {
 				GameObject newGO = Instantiate(prefab, transform.position, Quaternion.Euler(0, 0, Random.Range(0f, 360f))) as GameObject;
 				if (newGO.rigidbody != null) {
-					// Pieces fly in a random direction within the XY plane. Vector3.one includes
-					// z, so speed is scaled by the length of that vector.
-					newGO.rigidbody.velocity = Quaternion.Euler(0, 0, Random.Range(0f, 360f)) * Vector3.one * Random.Range(minBreakoffSpeed, maxBreakoffSpeed);
+					// Pieces fly in a random direction within the XY plane.
+					newGO.rigidbody.velocity = Quaternion.Euler(0, 0, Random.Range(0f, 360f)) * Vector3.right * Random.Range(minBreakoffSpeed, maxBreakoffSpeed);
 					newGO.rigidbody.angularVelocity = new Vector3(0, 0, Random.Range(minSpin, maxSpin)) * (Random.value > .5f ? 1 : -1);
 				}
 			}

@@ -1345,8 +1345,7 @@ public class AdsHandler : MonoBehaviour
 		{
 			System.TimeSpan timeSpan = System.TimeSpan.FromMinutes(VIDEO_REFRESH_MINTUES) - (System.DateTime.UtcNow - info.coinVideoStarTime);
 			
-			// Minutes and seconds are joined without padding, so 2 minutes 5 seconds reads "2:5".
-			s = timeSpan.Minutes + ":" + timeSpan.Seconds;
+			s = GHTool.ShowTimeSpanMinutesSeconds(timeSpan);
 		}
 		
 		return s;

@@ -108,8 +108,9 @@ public class ArcadeMoleStageObjectScript : StageObjectScript {
 	public virtual void setHit(){
 		GHTool.StopAnimation(mole);
 		canMove=true;
-		// The mole is snapped straight to min_Y, so the sink branch in Update runs on the next
-		// frame and starts the wait.
+		// The mole is snapped straight to min_Y and set sinking, also when hit on the way up, so
+		// the sink branch in Update runs on the next frame and starts the wait.
+		direction=-1;
 		mole.transform.localPosition=new Vector3(0,min_Y,0);
 	}
 	

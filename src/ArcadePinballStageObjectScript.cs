@@ -89,6 +89,7 @@ public class ArcadePinballStageObjectScript : StageObjectScript {
 			// Basket shot comes from a 5% roll per hurting flip, or is forced on the 10th hurting
 			// flip since the last basket.
 			if(chanceToAttachHoop>Random.Range(0f,0.999f) || timesFlipped>=10){
+				timesFlipped=0;
 				StartCoroutine(makeBossGoInBasket());
 			}
 		}
@@ -108,7 +109,7 @@ public class ArcadePinballStageObjectScript : StageObjectScript {
 	
 	protected IEnumerator makeBossGoInBasket(){
 		BossScript bossScript= PlayScene.instance.GetBoss();
-		if(bossScript!=null){
+		if(bossScript!=null && hoopObj!=null){
 			
 			
 			// Limbs are parented to the head so moving and spinning the head carries the whole

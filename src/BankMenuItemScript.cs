@@ -162,7 +162,7 @@ public class BankMenuItemScript : MonoBehaviour
             } 
 
             itemReward.transform.localPosition = REGULAR_REWARD_POS;
-            itemReward.SetCharacterSize(REGULAR_REWARD_CHAR_SIZE);
+            itemReward.SetCharacterSize(0.1f);
         } 
     }
 

@@ -21,8 +21,7 @@ public class CandyShopGumballWeaponScript : FoodWeaponScript {
 			
 		float randomRange= randomPos;
 		Vector3 thePos= new Vector3(Random.Range(iPos.x-randomRange, iPos.x+randomRange), Random.Range(iPos.y-randomRange, iPos.y+randomRange),-1.006F);
-		// Random.value can be 1, which would give an index equal to Length.
-		int randomFruitRemain=(int)(iRemains.Length*Random.value);
+		int randomFruitRemain=Random.Range(0, iRemains.Length);
 		GameObject tempGameObject = Instantiate(iRemains[randomFruitRemain], thePos, Quaternion.identity) as GameObject;
 		
 		//Random rotation

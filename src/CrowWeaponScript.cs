@@ -210,11 +210,10 @@ public class CrowWeaponScript : WeaponScript
 
         Vector3 distanceToOrigin = origin - transform.position;
         FlipImage(distanceToOrigin.x > 0);
-        // Duration scales with the signed x distance, so a return to the left passes a negative
-        // time.
-        GHTool.MoveBy(gameObject, distanceToOrigin, unitTimeToOrigin * distanceToOrigin.x);
+        // Duration scales with the x distance either way, e.g. 2 units back take 0.2 s.
+        GHTool.MoveBy(gameObject, distanceToOrigin, unitTimeToOrigin * Mathf.Abs(distanceToOrigin.x));
 
-        yield return new WaitForSeconds(unitTimeToOrigin * distanceToOrigin.x);
+        yield return new WaitForSeconds(unitTimeToOrigin * Mathf.Abs(distanceToOrigin.x));
 
         // Restarting through Start begins a new fly and swoop cycle without destroying the object.
         Start();

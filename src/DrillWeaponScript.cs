@@ -48,12 +48,10 @@ public class DrillWeaponScript : SlashWeaponScript
 		
 		bossHead = PlayScene.instance.GetBossHeadTransform();
 
-		// initJointPos is only captured when drillBitPos1 is assigned, so otherwise the reset
-		// after detaching sends the joint back to the zero vector.
+		// initJointPos is where the latch point goes back to after each detach.
 		if (drillBitPos1 == null)
 			drillBitPos1 = theTransform;
-		else
-			initJointPos = drillJointPos1.transform.localPosition;
+		initJointPos = drillJointPos1.transform.localPosition;
 
 		if (drillBitPos2 == null)
 			drillBitPos2 = theTransform;
@@ -197,10 +195,13 @@ public class DrillWeaponScript : SlashWeaponScript
 		yield return new WaitForSeconds(hitCoolDownTime);
 
 		// The joint is null when no latch happened, or when Unity destroyed it after breakForce
-		// was exceeded.
+		// was exceeded; then the next latch starts afresh.
 		if (drillJoint == null)
 		{
 			hasCollided = false;
+			jointHitCount = 0;
+			GHTool.StopAnimation(drillJointPos1);
+			drillJointPos1.transform.localPosition = initJointPos;
 			yield break;
 		}
 

@@ -41,8 +41,9 @@ public class PendulumWeaponScript : WeaponScript {
 			doShinku = true;
 		}
 		
+		swingTimer = -swingTime;
 		if (swingingRight) {
-			// swingTimer starts at -1, so a right swing begins at -swingAngle and sweeps to
+			// swingTimer starts at -swingTime, so a right swing begins at -swingAngle and sweeps to
 			// +swingAngle as the timer runs from -swingTime to swingTime.
 			var angle = (swingTimer / swingTime) * swingAngle;
 			transform.RotateAround(anchorPosition, Vector3.forward, angle - transform.rotation.eulerAngles.z);
@@ -82,7 +83,7 @@ public class PendulumWeaponScript : WeaponScript {
 			}
 		}
 		// Clears the wall flag once the weapon crosses to the side away from its starting wall.
-		if (wallRight && theTransform.position.x > 0 || !wallRight && theTransform.position.x < 0) {
+		if (wallRight && theTransform.position.x < 0 || !wallRight && theTransform.position.x > 0) {
 			hasCollidedWall = false;
 		}
 	}

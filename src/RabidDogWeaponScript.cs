@@ -181,7 +181,9 @@ public class RabidDogWeaponScript : MeleeWeaponScript {
 	}
 	
 	protected void OnCollisionExit(Collision iCollision){
-		if (iCollision.contacts.Length >= 1 && iCollision.contacts[0].thisCollider.name == "Head" && iCollision.gameObject.tag == GHConst.TAG_BODY_PART )
+		// An exit carries no contact points, so any body part leaving ends the bite; one the head
+		// still touches sets it again in OnCollisionStay.
+		if (iCollision.gameObject.tag == GHConst.TAG_BODY_PART )
 		{
 			isBitting = false;
 		}

@@ -81,25 +81,28 @@ public class RainArrowsWeaponManager : WeaponManager {
 	}
 	
 	/// <summary>
-	/// The loop runs numOfArrows + 1 times, so a count of 0 still drops one arrow.
+	/// The loop runs numOfArrows + 1 times, so a count of 0 still drops one arrow. The count and
+	/// the touch are kept as they were when the volley began.
 	/// </summary>
 	protected IEnumerator ShootArrows(bool center) {
+		int arrows = numOfArrows;
+		Vector3 position = touchedPosition;
 		float step = 0.05f;
-		if (numOfArrows > 20) 
+		if (arrows > 20) 
 		{
 			// Above 20 arrows the spacing shrinks so the spread stays near 1.5 units each way,
 			// e.g. 30 arrows give a step of 0.05.
-			step = 1.5f/numOfArrows;
+			step = 1.5f/arrows;
 		}
 		
-		for(int i = 0; i <= numOfArrows; i++){
+		for(int i = 0; i <= arrows; i++){
 			
 			// In frenzy mode the arrows alternate left and right around the camera center.
 			Vector3 centerPosition;
 			if (center) 
 			{
 				centerPosition = PlayScene.instance.mainCamera.transform.position;
-				centerPosition.z = touchedPosition.z;
+				centerPosition.z = position.z;
 				// Even indices go left and odd ones right, each i * step from the camera x.
 				if (i%2 == 0) 
 				{
@@ -112,7 +115,7 @@ public class RainArrowsWeaponManager : WeaponManager {
 			}
 			else 
 			{
-				centerPosition = touchedPosition;
+				centerPosition = position;
 			}
 			
 			CreateWeapon(touchedGO, centerPosition, centerPosition, 0.0f, touchtype);

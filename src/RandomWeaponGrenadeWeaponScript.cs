@@ -16,9 +16,9 @@ public class RandomWeaponGrenadeWeaponScript : GrenadeWeaponScript
 	private GameObject PrefabToSpawn() {
 		// spawnablePrefabs.Length - 1 since R7 option is not allowed
 		int up = spawnablePrefabs.Length - 1;
-		// Random.value * (Length - 1) truncates to 0..Length-2, so the last prefab is never
-		// chosen; with one entry only index 0 is used.
-		int i = (int)(Random.value * up);
+		// The int Range leaves out up, so the last prefab is never chosen; with one entry only
+		// index 0 is used.
+		int i = Random.Range(0, up);
 		Debug.Log("Spawning prefab " + i);
 		return spawnablePrefabs[i];
 	}

@@ -159,7 +159,7 @@ public class TeapotWeaponScript : ShardMakerWeaponScript
         Vector3 directionToTarget = Vector3.zero;
         if (bossTransform != null)
         {
-            directionToTarget = (bossTransform.position - cupTip.position).normalized;
+            directionToTarget = (bossTransform.position - (cupTip != null ? cupTip.position : theTransform.position)).normalized;
             // directionToTarget is normalized, so its x lies in -1..1; the window test compares it
             // against a screen-width quarter, e.g. width 5 gives a window of ±1.25.
             if (directionToTarget.x <= screenWidth/4.0f && directionToTarget.x >= -screenWidth/4.0f)

@@ -50,9 +50,8 @@ public class TeethToyWeaponScript : WeaponScript
         base.Update();
         if (jumpCount > 0 || jumpCount == -1)
         {
-            // Compares fixedTime against a stamp taken from time, so the hop interval is jumpTime
-            // measured across two clocks.
-            if (UnityEngine.Time.fixedTime - Jumptimestamp > jumpTime)
+            // Hops every jumpTime seconds; a positive jumpCount counts the hops down.
+            if (UnityEngine.Time.time - Jumptimestamp > jumpTime)
             {
                 Jumptimestamp = UnityEngine.Time.time;
                 if (boss == null)
@@ -79,18 +78,16 @@ public class TeethToyWeaponScript : WeaponScript
                     gameObject.GetComponent<Rigidbody>().AddForce(-jumpForwardForce, 0, 0);
                     gameObject.GetComponent<Rigidbody>().AddForce(0, jumpFource, 0);
                 }
-            }
-            // Decrements every frame, not every hop, so a positive jumpCount ends after that many
-            // frames.
-            if (jumpCount > 0)
-            {
-                jumpCount--;
+                if (jumpCount > 0)
+                {
+                    jumpCount--;
+                }
             }
         }
 
         if (keepLooking)
         {
-            if (UnityEngine.Time.fixedTime - timestamp > updateTime)
+            if (UnityEngine.Time.time - timestamp > updateTime)
             {
                 timestamp = UnityEngine.Time.time;
                 if (PlayScene.instance.GetCurrentBoss())
@@ -142,8 +139,7 @@ public class TeethToyWeaponScript : WeaponScript
 			{
                 Vector3 explosionPos = (transform.position + collision.transform.position) / 2.0f;
                 explosionPos.z = -0.7f ;
-                // explosionPos is computed but the collided object's position is what gets passed.
-                DoExplosion(explosionPSOnBossPrefab[weaponLevelInInt], explosionForce, explosionTorque, explosionRadius, explosionUpwardMult, collision.transform.position);
+                DoExplosion(explosionPSOnBossPrefab[weaponLevelInInt], explosionForce, explosionTorque, explosionRadius, explosionUpwardMult, explosionPos);
 			}
 			float triggerRand = 1.0f ;
 			float increasingRate = 0.3f ;

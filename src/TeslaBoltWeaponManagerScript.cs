@@ -95,7 +95,7 @@ public class TeslaBoltWeaponManagerScript : GunWeaponManager
 			
 			if ( boss != null )
 			{
-            	RotateLauncher(theTransform.localPosition - boss.head.transform.position);
+            	RotateLauncher(theTransform.position - boss.head.transform.position);
 	            flipScale = 1.0f;
 	            if (boss.head.transform.position.x < theTransform.position.x)
 	            {

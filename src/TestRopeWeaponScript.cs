@@ -22,7 +22,7 @@ public class TestRopeWeaponScript : MonoBehaviour
     void Update() {
         // Redraws at most every updateRate seconds instead of every frame; here point 0 follows
         // section 0, not this object.
-        if (UnityEngine.Time.fixedTime - timestamp > updateRate) {
+        if (UnityEngine.Time.time - timestamp > updateRate) {
             timestamp = UnityEngine.Time.time;
             for (int i = 0; i < ropeSections.Length; i++) {
                 theRenderer.SetPosition(i, ropeSections[i].gameObject.transform.position);

@@ -149,6 +149,11 @@ public class StagesTests
 		Run("wait 0.6", "send Mole2 ArcadeMoleStageObjectScript setHit");
 		Assert.Equal(-0.2f, mole.mole.transform.localPosition.y);
 		Assert.False(mole.canClick);
+		// Hit on its way up, it sinks and rises again after the wait.
+		Until(() => mole.canClick, 10f);
+		Run("send Mole2 ArcadeMoleStageObjectScript setHit");
+		Assert.False(mole.canClick);
+		Assert.True(Until(() => mole.canClick, 10f) < 10f);
 		ArcadeMoleStageObjectScript mole1 = Get<ArcadeMoleStageObjectScript>("Mole1");
 		Until(() => !mole1.canClick, 10f);
 		Run("send Mole1 ArcadeMoleStageObjectScript prepareToDestroy");

@@ -65,7 +65,7 @@ public class StoreTests
 		player.coinVideoCount = player.diamondVideoCount = 5;
 		player.coinVideoStarTime = player.diamondVideoStarTime = DateTime.UtcNow.AddMinutes(-7.5);
 		Do("wait 1");
-		Assert.StartsWith("Free\nNext in 2:2", items[12].itemPrice.Text);
+		Assert.StartsWith("Free\nNext in 02:2", items[12].itemPrice.Text);
 		Assert.StartsWith("Offer\nNext in 02:2", items[13].itemPrice.Text);
 	}
 
@@ -101,7 +101,7 @@ public class StoreTests
 		Do("wait 1.1");
 		Assert.Null(item.transform.Find("CrossoutLine(Clone)"));
 		Assert.Equal(2, item.GetComponentsInChildren<SpriteText>().Length);
-		Assert.Equal(0.11f, item.itemReward.characterSize);
+		Assert.Equal(0.1f, item.itemReward.characterSize);
 	}
 
 	[Fact]

@@ -89,6 +89,12 @@ public class WeaponsW10toW17Tests
 		Do("wait 0.8");
 		Assert.Empty(All<PendulumWeaponScript>());
 		Assert.Equal(90f, Boss.currentHP);
+		// One set to swing for 2 s starts as far out and is still swinging after 3.5 s.
+		Prefab<PendulumWeaponScript>(WeaponID.Pendulum).swingTime = 2f;
+		Do("tap 0.6 -1", "wait 0.1");
+		Assert.True(All<PendulumWeaponScript>()[0].transform.position.x < -3f);
+		Do("wait 3.5");
+		Assert.NotEmpty(All<PendulumWeaponScript>());
 	}
 
 	[Fact]

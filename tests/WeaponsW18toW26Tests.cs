@@ -66,6 +66,12 @@ public class WeaponsW18toW26Tests
 		EngineHost.Run(1.5f);
 		Assert.True(GameScene.boss.currentHP <= hp - 20f);
 		Hurt(WeaponID.RabidDog, (int)((hp - GameScene.boss.currentHP) / 10f));
+		// The head pulled out of its teeth but not out of reach, it bites nothing until it meets it again.
+		Do("drag head 0.3 -1.2 0.1");
+		Mark();
+		while (GameScene.boss.head.transform.position.x - dog.headJoint.transform.position.x > 0.28f)
+			EngineHost.Frame();
+		Hurt(WeaponID.RabidDog, 0);
 	}
 
 	[Fact]
@@ -250,6 +256,14 @@ public class WeaponsW18toW26Tests
 		Assert.Equal(10, All<WeaponScript>().Count(w => w.name == "CoffeeLiquid(Clone)"));
 		Assert.Equal(teapot.emptyExplosionPS, teapot.destroyPSPrefab);
 		Assert.Null(GameObject.Find("TeapotSpillPS(Clone)"));
+		// One with no cup tip aims from its own place.
+		Prefab<TeapotWeaponScript>(WeaponID.Teapot).cupTip = null;
+		Do("tap -1.5 0.5");
+		Do("wait 1");
+		teapot = All<TeapotWeaponScript>().Single(t => t.cupTip == null);
+		Do("drag Teapot(Clone)#1 0.8 0.3 1");
+		Assert.Equal(new Vector2(0.8f, 0.3f) - (Vector2)teapot.handle.transform.localPosition, (Vector2)teapot.transform.position);
+		Assert.InRange(teapot.transform.rotation.eulerAngles.z, 1f, 90f);
 	}
 
 	[Fact]
@@ -286,5 +300,17 @@ public class WeaponsW18toW26Tests
 			EngineHost.Frame();
 			Hurt(WeaponID.TeethToy, hits[i]);
 		}
+		// Wound for two hops, a new toy hops twice and then only stands.
+		Prefab<TeethToyWeaponScript>(WeaponID.TeethToy).jumpCount = 2;
+		Do("tap -1.5 -1");
+		toy = All<TeethToyWeaponScript>().Single(t => t != toy);
+		int hops = 0;
+		for (float t = 0f, vy = 0f; t < 5f; t += Time.fixedDeltaTime, vy = toy.rigidbody.velocity.y)
+		{
+			EngineHost.Frame();
+			if (vy <= 0f && toy.rigidbody.velocity.y > 1f)
+				hops++;
+		}
+		Assert.Equal(2, hops);
 	}
 }

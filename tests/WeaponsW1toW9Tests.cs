@@ -116,9 +116,9 @@ public class WeaponsW1toW9Tests
 	public void CrowSwoopsThroughTheBossAtMostOnceASecondAndLeavesAfterAttackTotalHits()
 	{
 		Start("Crow");
-		Run("tap 0.5 1");
+		Run("tap -1.5 1");
 		CrowWeaponScript crow = All<CrowWeaponScript>()[0];
-		float hp = HP, last = -1f, x = crow.transform.position.x, dir = 0f;
+		float hp = HP, last = -1f, x = crow.transform.position.x, dir = 0f, jump = 0f;
 		int hits = 0, turns = 0;
 		while (crow && Time.time < 60f)
 		{
@@ -135,6 +135,7 @@ public class WeaponsW1toW9Tests
 				break;
 			float dx = crow.transform.position.x - x;
 			x += dx;
+			jump = Mathf.Max(jump, Mathf.Abs(dx));
 			if (dx * dir < 0f && crow.transform.position.y > 0.5f)
 				turns++;
 			dir = dx != 0f ? dx : dir;
@@ -142,6 +143,8 @@ public class WeaponsW1toW9Tests
 		Assert.False(crow);
 		Assert.Equal(5, hits);
 		Assert.True(turns >= 8);
+		// Left of the head each swoop ends right of the start, and it flies back, never jumps.
+		Assert.True(jump < 0.25f);
 	}
 
 	[Fact]

@@ -320,9 +320,11 @@ namespace UnityEngine
 				Deliver(c.b, rb, "OnTrigger" + phase, c.a);
 				return;
 			}
-			Deliver(c.a, ra, "OnCollision" + phase, new Collision { m_Collider = c.b, m_Rigidbody = rb, m_RelativeVelocity = vb - va, m_Contacts = c.points });
+			// As in the engine, an exit carries no contact points.
+			bool exit = phase == "Exit";
+			Deliver(c.a, ra, "OnCollision" + phase, new Collision { m_Collider = c.b, m_Rigidbody = rb, m_RelativeVelocity = vb - va, m_Contacts = exit ? new ContactPoint[0] : c.points });
 			ContactPoint q = new ContactPoint { m_Point = p.m_Point, m_Normal = -p.m_Normal, m_This = c.b };
-			Deliver(c.b, rb, "OnCollision" + phase, new Collision { m_Collider = c.a, m_Rigidbody = ra, m_RelativeVelocity = va - vb, m_Contacts = new[] { q } });
+			Deliver(c.b, rb, "OnCollision" + phase, new Collision { m_Collider = c.a, m_Rigidbody = ra, m_RelativeVelocity = va - vb, m_Contacts = exit ? new ContactPoint[0] : new[] { q } });
 		}
 		static void Deliver(Collider self, Rigidbody body, string message, object arg)
 		{
