@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-// The ad jobs A1-A8 through the host's scene and commands.
+// The ads through the host's scene and commands.
 public class AdsTests
 {
 	GameHost host;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The start: the host example runs the game (issue 6); its drag carries the joined boss (issue 17).
+// The start: the host example runs the game; its drag carries the joined boss.
 public class HostTests
 {
 	[Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-// The stage jobs S1-S12, played through the host's scene and commands.
+// The stage objects, played through the host's scene and commands.
 public class StagesTests
 {
 	GameHost host;

@@ -4,9 +4,9 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-// Jobs W18-W26 played through the host's scene and commands (Arcade; the boss lies on the floor
+// Weapons RabidDog to TeethToy played through the host's scene and commands (Arcade; the boss lies on the floor
 // from x = -0.4, head, to x = 1.1).
-public class WeaponsW18toW26Tests
+public class WeaponsRabidDogToTeethToyTests
 {
 	GameHost host;
 	float hp, coins;
@@ -45,7 +45,7 @@ public class WeaponsW18toW26Tests
 	}
 
 	[Fact]
-	public void W18RabidDogWalksTowardTheBossAndBitesOnlyWhenItsHeadTouches()
+	public void RabidDogWalksTowardTheBossAndBitesOnlyWhenItsHeadTouches()
 	{
 		Start(WeaponID.RabidDog);
 		// Swiped up into the left corner: it faces the boss (mirrored) and walks right.
@@ -75,7 +75,7 @@ public class WeaponsW18toW26Tests
 	}
 
 	[Fact]
-	public void W19RainArrowsFallFromTheRoofStickAndSpreadInFrenzy()
+	public void RainArrowsFallFromTheRoofStickAndSpreadInFrenzy()
 	{
 		Start(WeaponID.RainArrows);
 		// A tap drops a tenth of the count (1, the loop makes it 2) at the touch; a second tap
@@ -102,7 +102,7 @@ public class WeaponsW18toW26Tests
 	}
 
 	[Fact]
-	public void W20RandomWeaponGrenadeSpawnsAWeaponOfItsListButNeverTheLast()
+	public void RandomWeaponGrenadeSpawnsAWeaponOfItsListButNeverTheLast()
 	{
 		Start(WeaponID.RandomWeaponGrenade);
 		Do("swipe -1.5 0 0.2 -1");
@@ -122,7 +122,7 @@ public class WeaponsW18toW26Tests
 	}
 
 	[Fact]
-	public void W21RocketExplodesOnContactHurtsSeversShakesAndLeavesSmoke()
+	public void RocketExplodesOnContactHurtsSeversShakesAndLeavesSmoke()
 	{
 		Start(WeaponID.Rocket);
 		Do("swipe -1.5 0 -2 0");
@@ -159,7 +159,7 @@ public class WeaponsW18toW26Tests
 	}
 
 	[Fact]
-	public void W22SandPileInTheEyesCompletesObjective20()
+	public void SandPileInTheEyesCompletesObjective20()
 	{
 		Start(WeaponID.SandPile);
 		Do("swipe 1 0 2 -1");
@@ -173,7 +173,7 @@ public class WeaponsW18toW26Tests
 	}
 
 	[Fact]
-	public void W23SantaSleighFliesInFromTheOtherSideAndHitsOnce()
+	public void SantaSleighFliesInFromTheOtherSideAndHitsOnce()
 	{
 		Start(WeaponID.SantaSleigh);
 		// A touch left of the middle: from off screen top right, through the touch into the head.
@@ -208,7 +208,7 @@ public class WeaponsW18toW26Tests
 	}
 
 	[Fact]
-	public void W24ScaryLanternSwipedFrom3UnitsBackOrTappedDownward()
+	public void ScaryLanternSwipedFrom3UnitsBackOrTappedDownward()
 	{
 		Start(WeaponID.ScaryLantern);
 		Do("swipe -1 1 0 -1");
@@ -236,7 +236,7 @@ public class WeaponsW18toW26Tests
 	}
 
 	[Fact]
-	public void W25TeapotTiltsTowardTheBossAndPoursWhenTipped()
+	public void TeapotTiltsTowardTheBossAndPoursWhenTipped()
 	{
 		Start(WeaponID.Teapot);
 		Do("tap -1.5 0.5");
@@ -267,7 +267,7 @@ public class WeaponsW18toW26Tests
 	}
 
 	[Fact]
-	public void W26TeethToyHopsFacesTheHeadAndHurtsWithACooldown()
+	public void TeethToyHopsFacesTheHeadAndHurtsWithACooldown()
 	{
 		Start(WeaponID.TeethToy);
 		Do("tap -1.5 -1");

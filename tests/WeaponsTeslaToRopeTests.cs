@@ -3,9 +3,9 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-// W27-W34: the Tesla weapons, the claws, the WeaponScript base rules, wounds, the white light and
+// The Tesla weapons, the claws, the WeaponScript base rules, wounds, the white light and
 // the rope, through the host's scene and commands.
-public class WeaponsW27toW34Tests
+public class WeaponsTeslaToRopeTests
 {
 	static BossScript Boss { get { return GameScene.boss; } }
 

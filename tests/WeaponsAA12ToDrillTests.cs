@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-// Weapons W1 to W9 used on the boss through the host's scene and commands.
-public class WeaponsW1toW9Tests
+// Weapons AA12 to Drill used on the boss through the host's scene and commands.
+public class WeaponsAA12ToDrillTests
 {
 	GameHost host;
 

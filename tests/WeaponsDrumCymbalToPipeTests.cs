@@ -5,9 +5,9 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-// W10-W17 played from the host on the Arcade stage: the boss lies on the floor, head at x -0.4..0,
+// Weapons DrumCymbal to Pipe played from the host on the Arcade stage: the boss lies on the floor, head at x -0.4..0,
 // body at 0.04..0.4, tops at y -1.0 and -0.9. Weapon damage is 10 (15 at level 2), coins 2 a hit.
-public class WeaponsW10toW17Tests
+public class WeaponsDrumCymbalToPipeTests
 {
 	GameHost host;
 
