@@ -247,9 +247,7 @@ public class AdsHandler : MonoBehaviour
 		};
 		
 		Heyzap.HZInterstitialAd.AdDisplayListener HZInterstitialAdDisplayListener = delegate(string adState, string adTag) { 
-			{
-				Debug.Log("GH: " + "HeyZap int:" + adTag + "-" + adState);
-			}
+			Debug.Log("GH: " + "HeyZap int:" + adTag + "-" + adState);
 		};
 		
 		
@@ -922,9 +920,9 @@ public class AdsHandler : MonoBehaviour
         PanelScript panelScript = GHTool.CreateAlertPanel(RewardPromotionPackageOkayButton, RewardPromotionPackageOkayButton, title, description);
         // The amounts are stored on the panel so the OK handler can grant them after the panel
         // closes. Both OK and dismiss are wired to the same handler.
-        panelScript.parameter1 = (int)iCoins;
-        panelScript.parameter2 = (int)iDiamonds;
-        panelScript.parameter3 = (int)iHearts;
+        panelScript.parameter1 = iCoins;
+        panelScript.parameter2 = iDiamonds;
+        panelScript.parameter3 = iHearts;
     }
 
     void RewardPromotionPackageOkayButton(PanelScript iPanelScript)

@@ -32,8 +32,6 @@ public class BankMenuItemScript : MonoBehaviour
     /// </summary>
     public void InitScript(BankItemID iBankItemID, BankMenuItemClickedDelegate iBankMenuItemClickedDelegate)
     {
-        GameModel model = GameModel.instance;
-
         this.bankItemID = iBankItemID;
         
         // Placeholder text until UpdatePrice overwrites it; other IDs keep showing the enum name.

@@ -182,7 +182,7 @@ public class IAPHandler : MonoBehaviour
 		{
 			GameModel.instance.statsHandler.LogIAPConvert(lastIAPConvertType, lastConvertNote);
 			GameModel.instance.RewardIAP( iIAPItem );
-			GameModel.instance.playerInfo.IncrementIAPBought((IAPItem)iIAPItem, GetIAPPrice(iIAPItem));
+			GameModel.instance.playerInfo.IncrementIAPBought(iIAPItem, GetIAPPrice(iIAPItem));
 			
 			return( "BUYING IN TEST MODE: iIAPItem" );
 		}
@@ -579,7 +579,7 @@ public class IAPHandler : MonoBehaviour
 	// Log new business event - is case doing event log with receipt validation key only if there is a signature
 	public void LogIAP(IAPItem iIapItem, string receipt, string signature, string purchaseType, string itemName)
 	{
-		GameAnalytics.NewBusinessEventGooglePlay("USD", Convert.ToInt32(GetIAPCostInUSD(iIapItem) * 100), purchaseType, itemName, purchaseType.ToString(), receipt, signature);
+		GameAnalytics.NewBusinessEventGooglePlay("USD", Convert.ToInt32(GetIAPCostInUSD(iIapItem) * 100), purchaseType, itemName, purchaseType, receipt, signature);
 		
 		string eventName = "IAP.Conversion." + purchaseType;
 		if (itemName != null && itemName.Length > 0) 
@@ -602,7 +602,7 @@ public class IAPHandler : MonoBehaviour
 		object newEnum = GHTool.GetEnum (typeof(IAPItem), iBankItemID.ToString());
 		if (newEnum != null)
 		{
-			iapItem = (IAPItem)(int)newEnum;
+			iapItem = (IAPItem)newEnum;
 		}
 		return iapItem;
 	}
@@ -635,7 +635,7 @@ public class IAPHandler : MonoBehaviour
 	
 	private IEnumerator RewardIfWWWTimeOut(object iIAPReceipt) {
 		yield return new WaitForSeconds(20);
-		if (isVerifyingReceipt == true) 
+		if (isVerifyingReceipt) 
 		{
 			forceRewarded = true;
 			isVerifyingReceipt = false;
