@@ -65,9 +65,9 @@ public class ArcadeMoleStageObjectScript : StageObjectScript {
 		
 			// Speed factor is 1+reps*0.2, capped at 3, so after 10 reps the waits are a third as
 			// long, e.g. reps=5 gives 2 and a hold of 0.7 to 1.2 seconds.
-			float speed= 1+reps*speedIncrease;
-			if(speed>maxSpeedIncrease)speed=maxSpeedIncrease;
-			timer= (holdTime*Random.Range(0.7f, 1.2f))/speed;
+			float speedFactor= 1+reps*speedIncrease;
+			if(speedFactor>maxSpeedIncrease)speedFactor=maxSpeedIncrease;
+			timer= (holdTime*Random.Range(0.7f, 1.2f))/speedFactor;
 			canMove=false;
 			direction*=-1;
 			
@@ -75,9 +75,9 @@ public class ArcadeMoleStageObjectScript : StageObjectScript {
 		// readyToDestroy stops the cycle from restarting once the mole is sent down for good.
 		if(mole.transform.localPosition.y<=min_Y && canMove && direction==-1 && !readyToDestroy){
 		
-			float speed= 1+reps*speedIncrease;
-			if(speed>maxSpeedIncrease)speed=maxSpeedIncrease;
-			timer= (delayTime*Random.Range(0.7f, 1.2f))/speed;
+			float speedFactor= 1+reps*speedIncrease;
+			if(speedFactor>maxSpeedIncrease)speedFactor=maxSpeedIncrease;
+			timer= (delayTime*Random.Range(0.7f, 1.2f))/speedFactor;
 			canMove=false;
 			direction*=-1;
 			

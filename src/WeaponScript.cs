@@ -67,7 +67,7 @@ public class WeaponScript : MonoBehaviour
 	protected bool hasCollided;
 	protected Transform theTransform;
 	
-	public WeaponScript.DestroyWeaponDelegate destroyWeaponDelegate;
+	public DestroyWeaponDelegate destroyWeaponDelegate;
 	
 	public int weaponLevelInInt {get; protected set;}
 	protected bool isDestroied;
@@ -238,7 +238,7 @@ public class WeaponScript : MonoBehaviour
 			
 			if ( createRemains && parent == null )
 			{
-				remain = (GameObject)PlayScene.instance.InstantiateManagedGO( iRemainPrefab, position, Quaternion.identity );
+				remain = PlayScene.instance.InstantiateManagedGO( iRemainPrefab, position, Quaternion.identity );
 				parent = iCollidedGO;
 			}
 		}
@@ -253,7 +253,7 @@ public class WeaponScript : MonoBehaviour
 				if ( go.layer == 16 )
 				{
 					parent = go;
-					remain = (GameObject)PlayScene.instance.InstantiateManagedGO( iRemainPrefab, position, Quaternion.identity );
+					remain = PlayScene.instance.InstantiateManagedGO( iRemainPrefab, position, Quaternion.identity );
 					break;
 				}
 			}
@@ -273,9 +273,7 @@ public class WeaponScript : MonoBehaviour
 	/// </summary>
 	public virtual void DoExplosion( Vector3 iPosition )
 	{
-		GameObject explosionPrefab = null;
-		
-		explosionPrefab = GetExplosionPrefabOnWall();
+		GameObject explosionPrefab = GetExplosionPrefabOnWall();
 		if ( explosionPrefab == null )
 		{
 			explosionPrefab = destroyPSPrefab;
@@ -399,7 +397,7 @@ public class WeaponScript : MonoBehaviour
 	/// </summary>
 	protected void SendBossMeleeDamage( Collision iCollision, bool iIsBeingDragged, bool iCanSetExpression )
 	{
-		float timeAsRubBar = 0.1f;
+		float nonDragHitScale = 0.1f;
 		BodyPart bodyPart = iCollision.gameObject.GetComponent<BodyPart>();
 		
 		if ( bodyPart != null )
@@ -410,7 +408,7 @@ public class WeaponScript : MonoBehaviour
 			}
 			else
 			{
-				SendBossDamage( iCollision, timeAsRubBar, timeAsRubBar );
+				SendBossDamage( iCollision, nonDragHitScale, nonDragHitScale );
 			}
 			
 			SendBossDamage( bodyPart, iCanSetExpression );
