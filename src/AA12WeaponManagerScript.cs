@@ -103,7 +103,7 @@ public class AA12WeaponManagerScript : GunWeaponManager {
 			{
 				if (TriggerRotated) 
 				{	
-					WeaponTrigger.transform.Rotate((0f), (0f), flipScale * Mathf.Abs(TriggerRotation));
+					WeaponTrigger.transform.Rotate(0f, 0f, flipScale * Mathf.Abs(TriggerRotation));
 					TriggerRotated = false;
 				}
 			}
@@ -118,7 +118,7 @@ public class AA12WeaponManagerScript : GunWeaponManager {
 			{
 				if (!TriggerRotated) 
 				{	
-					WeaponTrigger.transform.Rotate((0f), (0f), (-1.0f * flipScale * Mathf.Abs(TriggerRotation)));
+					WeaponTrigger.transform.Rotate(0f, 0f, -1.0f * flipScale * Mathf.Abs(TriggerRotation));
 					TriggerRotated = true;
 				}
 			}
@@ -157,7 +157,7 @@ public class AA12WeaponManagerScript : GunWeaponManager {
 			
 			if (WeaponTrigger != null) {
 				if (TriggerRotated) {
-					WeaponTrigger.transform.Rotate((0f), (0f), (flipScale * Mathf.Abs(TriggerRotation)));
+					WeaponTrigger.transform.Rotate(0f, 0f, flipScale * Mathf.Abs(TriggerRotation));
 					TriggerRotated = false;
 				}
 			}

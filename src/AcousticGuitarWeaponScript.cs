@@ -18,9 +18,9 @@ public class AcousticGuitarWeaponScript : SwordActionMeleeWeaponScript {
 	
 	protected override void OnCollisionEnter( Collision iCollision )
 	{
-		float speed = rigidbody.velocity.sqrMagnitude;
+		float sqrSpeed = rigidbody.velocity.sqrMagnitude;
 		
-		if ( !hasCollidedBoss && iCollision.gameObject.tag == GHConst.TAG_BODY_PART && speed >= hitBossVelocitySquare ) {
+		if ( !hasCollidedBoss && iCollision.gameObject.tag == GHConst.TAG_BODY_PART && sqrSpeed >= hitBossVelocitySquare ) {
 			hitCount++;
 			if (hitCount >= hitsToDamageGuitar) {
 				if (guitarState == 3) {

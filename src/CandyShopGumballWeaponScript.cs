@@ -19,8 +19,7 @@ public class CandyShopGumballWeaponScript : FoodWeaponScript {
 	protected override void ShowFruitRemains(GameObject[] iRemains, Vector3 iPos, GameObject iObjectToAttach, float randomScale, float randomPos){
 		if(iRemains==null || iRemains.Length==0)return;
 			
-		float randomRange= randomPos;
-		Vector3 thePos= new Vector3(Random.Range(iPos.x-randomRange, iPos.x+randomRange), Random.Range(iPos.y-randomRange, iPos.y+randomRange),-1.006F);
+		Vector3 thePos= new Vector3(Random.Range(iPos.x-randomPos, iPos.x+randomPos), Random.Range(iPos.y-randomPos, iPos.y+randomPos),-1.006F);
 		int randomFruitRemain=Random.Range(0, iRemains.Length);
 		GameObject tempGameObject = Instantiate(iRemains[randomFruitRemain], thePos, Quaternion.identity) as GameObject;
 		

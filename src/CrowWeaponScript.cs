@@ -34,7 +34,7 @@ public class CrowWeaponScript : WeaponScript
 
     private bool canHit = true;
 
-    private Transform boss;
+    private Transform bossHead;
 
     private Vector3 origin;
     private float startTime;
@@ -50,7 +50,7 @@ public class CrowWeaponScript : WeaponScript
 
         // Picks the initial flight direction at random, which also fixes the first flip of the
         // sprite in Fly.
-        lookRight = Random.value > 0.5f ? true : false;
+        lookRight = Random.value > 0.5f;
 
         flyDistance = Random.Range(flyMinDistance, flyMaxDistance);
 
@@ -121,7 +121,7 @@ public class CrowWeaponScript : WeaponScript
         // Animation is stopped so the fixed swoop sprite set next is not overwritten during the
         // attack.
         GetComponentInChildren<GHSpriteAnimationScript>().isAnimating = false;
-        GHTool.ChangeSprite((tk2dBaseSprite)GetComponentInChildren<tk2dSprite>(), "Crow3");
+        GHTool.ChangeSprite(GetComponentInChildren<tk2dSprite>(), "Crow3");
 
         StartCoroutine(Attack());
     }
@@ -133,12 +133,12 @@ public class CrowWeaponScript : WeaponScript
 
     public IEnumerator Attack()
     {
-        if (boss == null)
+        if (bossHead == null)
         {
-            boss = PlayScene.instance.GetBoss().headTransform;
+            bossHead = PlayScene.instance.GetBoss().headTransform;
         }
         Vector3 birdOrigin = transform.position;
-        Vector3 headPos = boss.position;
+        Vector3 headPos = bossHead.position;
 
         // Mirror the bird's x about the head: bird at 5 with head at 2 ends at -1, so the swoop is
         // symmetric.
@@ -173,7 +173,7 @@ public class CrowWeaponScript : WeaponScript
 
             // Half a sine over the steps: y starts at the bird height, reaches the head height at
             // the midpoint and returns, e.g. step 25 of 50 gives sin(90°)=1.
-            position.y = birdOrigin.y - (birdOrigin.y - headPos.y) * Mathf.Sin(0.017453292f * (180f / swoopSteps * step));
+            position.y = birdOrigin.y - (birdOrigin.y - headPos.y) * Mathf.Sin(Mathf.Deg2Rad * (180f / swoopSteps * step));
 
             transform.position = position;
 
@@ -263,7 +263,7 @@ public class CrowWeaponScript : WeaponScript
             {
                 if (destroyPSPrefab != null)
                 {
-                    GameObject destroyTempPS = Instantiate(destroyPSPrefab, transform.position, Quaternion.identity) as GameObject;
+                    Instantiate(destroyPSPrefab, transform.position, Quaternion.identity);
                 }
 
                 if (collideBossSounds[0] != null)

@@ -62,8 +62,7 @@ public class CrowbarMeleeWeaponScript : SwordActionMeleeWeaponScript
 
             // About 30% of qualifying hits also hypnotise the boss.
             if (Random.value > 0.7f) {
-                BossScript hitBoss = PlayScene.instance.GetBoss();
-                hitBoss.PlayHypnotisedAction(1);
+                PlayScene.instance.GetBoss().PlayHypnotisedAction(1);
             }
         }
     }

@@ -7,7 +7,7 @@ public class CubGarbageBox : MonoBehaviour
 	 
     private bool isImagesSet;
     private int[] garbageImagesID = new int[6];
-    private tk2dSpriteCollectionData[] garbageCollectionID = new tk2dSpriteCollectionData[6];
+    private tk2dSpriteCollectionData[] garbageCollections = new tk2dSpriteCollectionData[6];
 
     protected void Awake()
     {
@@ -24,10 +24,10 @@ public class CubGarbageBox : MonoBehaviour
 
     }
 
-    public void SetGarbageImages(int[] iImageID, tk2dSpriteCollectionData[] iCollectionID)
+    public void SetGarbageImages(int[] iImageID, tk2dSpriteCollectionData[] iCollections)
     {
         garbageImagesID = iImageID;
-        garbageCollectionID = iCollectionID;
+        garbageCollections = iCollections;
         isImagesSet = true;
     }
 
@@ -50,9 +50,9 @@ public class CubGarbageBox : MonoBehaviour
 
                 // Sides with no collection or an id of 0 keep their default sprite but are still
                 // scaled and rotated.
-                if (i < garbageImagesID.Length && i < garbageCollectionID.Length && 
-				    garbageCollectionID[i] != null && garbageImagesID[i] != 0) {
-                    boxSides[i].SetSprite(garbageCollectionID[i], garbageImagesID[i]);
+                if (i < garbageImagesID.Length && i < garbageCollections.Length && 
+				    garbageCollections[i] != null && garbageImagesID[i] != 0) {
+                    boxSides[i].SetSprite(garbageCollections[i], garbageImagesID[i]);
                 }
 				
                 float w = boxSides[i].GetBounds().size.x;
@@ -68,8 +68,7 @@ public class CubGarbageBox : MonoBehaviour
                     if(h > max) scale = max / h;
                 }
 				
-                Vector3 aux = new Vector3(scale, scale, scale);
-                boxSides[i].scale = aux;
+                boxSides[i].scale = new Vector3(scale, scale, scale);
 				
                 Quaternion sideRot = boxSides[i].transform.localRotation;
                 Vector3 eulerAngle = sideRot.eulerAngles;

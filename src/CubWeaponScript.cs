@@ -42,7 +42,7 @@ public class CubWeaponScript : MeleeWeaponScript
     public GameObject garbageBox;
     public Transform garbageSpot;
     private int[] garbageImagesID = new int[6];
-    private tk2dSpriteCollectionData[] garbageCollectionID = new tk2dSpriteCollectionData[6];
+    private tk2dSpriteCollectionData[] garbageCollections = new tk2dSpriteCollectionData[6];
     private GameObject[] CollectedGOs = new GameObject[6];
 
     public float[] eatTime;
@@ -213,7 +213,7 @@ public class CubWeaponScript : MeleeWeaponScript
 				
                 if (iWeaponScript.gameObject.GetComponent<tk2dSprite>()) {
                     garbageImagesID[barCount] = iWeaponScript.gameObject.GetComponent<tk2dSprite>().spriteId;
-                    garbageCollectionID[barCount] = iWeaponScript.gameObject.GetComponent<tk2dSprite>().Collection;
+                    garbageCollections[barCount] = iWeaponScript.gameObject.GetComponent<tk2dSprite>().Collection;
                 }
             }
 			
@@ -253,11 +253,10 @@ public class CubWeaponScript : MeleeWeaponScript
 
         if (garbageBoxTemp.GetComponent<CubGarbageBox>())
         {
-            garbageBoxTemp.GetComponent<CubGarbageBox>().SetGarbageImages(garbageImagesID, garbageCollectionID);
+            garbageBoxTemp.GetComponent<CubGarbageBox>().SetGarbageImages(garbageImagesID, garbageCollections);
         }
 		
-        Vector3 pos = garbageSpot.position;
-        garbageBoxTemp.transform.position = pos;
+        garbageBoxTemp.transform.position = garbageSpot.position;
 
 
         // Zero force, so the box only appears at garbageSpot and falls under physics.
@@ -340,7 +339,6 @@ public class CubWeaponScript : MeleeWeaponScript
         string name = iGO.name;
 		
         string weaponName = string.Empty;
-        GameObject result = null;
 		
         if (name.Contains("(")) {
             int end = name.IndexOf("(");
@@ -350,9 +348,7 @@ public class CubWeaponScript : MeleeWeaponScript
         }
 		
         print(weaponName);
-        result = Resources.Load(weaponName) as GameObject;
-		
-        return result;
+        return Resources.Load(weaponName) as GameObject;
     }
 
     public override void WeaponAction(GameObject iTouchedGO, Vector3 iBeganPos, Vector3 iEndedPos, TouchType iTouchType)

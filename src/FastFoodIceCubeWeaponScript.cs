@@ -37,7 +37,7 @@ public class FastFoodIceCubeWeaponScript : WeaponScript {
 		// and destroys the cube.
 		if(! hasHitFloor)
 		{
-			if(! (iCollision.gameObject.tag == GHConst.TAG_BODY_PART))
+			if(iCollision.gameObject.tag != GHConst.TAG_BODY_PART)
 			{
 				hasHitFloor = true;
 			}
