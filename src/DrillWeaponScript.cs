@@ -112,20 +112,20 @@ public class DrillWeaponScript : SlashWeaponScript
 
 			flip = false;
 
-			Vector3 theDitherTransform = theTransform.localScale;
+			Vector3 scale = theTransform.localScale;
 
 			if (flipped)
 			{
-				if (theDitherTransform.x > 0)
-					theDitherTransform.x *= -1;
+				if (scale.x > 0)
+					scale.x *= -1;
 			}
 			else
 			{
-				if (theDitherTransform.x < 0)
-					theDitherTransform.x *= -1;
+				if (scale.x < 0)
+					scale.x *= -1;
 			}
 
-			theTransform.localScale = theDitherTransform;
+			theTransform.localScale = scale;
 		}
 
 		// Skip re-aiming when within 0.2 units of the head (0.04 is the squared distance), where

@@ -72,7 +72,7 @@ public class DrumCymbalWeaponScript : WeaponScript
 		if (allowHit)
 		{
 			DoExplosion(explosionPSOnBossPrefab[weaponLevelInInt], explosionForce, explosionTorque, explosionRadius, explosionUpwardMult, icollider.transform.position);
-			if (icollider.tag == "BodyPart")
+			if (icollider.tag == GHConst.TAG_BODY_PART)
 				SendBossDamage(icollider.GetComponent<BodyPart>());
 			
 			allowHit = false;

@@ -19,8 +19,8 @@ public class DumbbellWeaponScript : WeaponScript
 		
 		// This value is squared, so it is compared against thresholds in squared units; damage
 		// applies from a third of velocityToExplode, for example 3.33.
-		float magnitude = collision.relativeVelocity.sqrMagnitude;
-		if(collision.gameObject.tag == "BodyPart" && magnitude >= velocityToExplode /  3)
+		float sqrSpeed = collision.relativeVelocity.sqrMagnitude;
+		if(collision.gameObject.tag == GHConst.TAG_BODY_PART && sqrSpeed >= velocityToExplode /  3)
 		{
 			SendBossDamage(collision, true);
 			// Gives a 50% chance of the boss reacting.
@@ -28,7 +28,7 @@ public class DumbbellWeaponScript : WeaponScript
 				boss.PlayOuchAction();
 		}
 
-		if (magnitude >= velocityToExplode)
+		if (sqrSpeed >= velocityToExplode)
 			GHTool.PlaySound(collideBossSounds, transform.position, soundVolume / 5);
 
 		if(collision.gameObject.tag == GHConst.TAG_WALL)

@@ -118,7 +118,7 @@ public class PendulumWeaponScript : WeaponScript {
 			}
 		}
 		
-		if (!(null == clockChimePSGO)) {
+		if (clockChimePSGO != null) {
 			GameObject chimePS = PlayScene.instance.InstantiateManagedGO(clockChimePSGO, theTransform.position, Quaternion.identity);
 			chimePS.transform.parent = this.gameObject.transform;
 		}
@@ -132,7 +132,6 @@ public class PendulumWeaponScript : WeaponScript {
 		gameObject.AddComponent<FixedJoint>().connectedBody = PlayScene.instance.GetBossBodyTransform().rigidbody;
 		
 		int hits = 0;
-		var orgPos = transform.position;
 		var boss = PlayScene.instance.GetBoss();
 		var explosionPrefab = GetExplosionPrefabOnBoss();
 		

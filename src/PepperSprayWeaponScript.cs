@@ -41,9 +41,9 @@ public class PepperSprayWeaponScript : SlashWeaponScript {
 		flipCoolDownTimer -= Time.deltaTime;
 		
 		// set the rotation of the weapon
-		var headPS = PlayScene.instance.GetBoss().head.gameObject;
+		var head = PlayScene.instance.GetBoss().head.gameObject;
 		// Aims slightly below the head centre.
-		Vector3 pDelta = (headPS.transform.position + Vector3.up * -.2f) - transform.position;
+		Vector3 pDelta = (head.transform.position + Vector3.up * -.2f) - transform.position;
 		var rotation = Quaternion.LookRotation(pDelta, new Vector3(0f, 0f, -1f));
 		//  Constrain the quaternion to just rotating around the z axis (i.e. zero out x and y) and set it.
 		rotation.x = 0;
@@ -54,7 +54,7 @@ public class PepperSprayWeaponScript : SlashWeaponScript {
 			
 			if (flipWeaponAction) {
 				// actually flipping the sprite
-				if (this.transform.position.x > headPS.transform.position.x) {
+				if (this.transform.position.x > head.transform.position.x) {
 					// The cooldown stops the sprite flipping every frame while the weapon hovers
 					// near the head's x.
 					if (onRight && (flipCoolDownTimer <= 0)) {
@@ -84,11 +84,8 @@ public class PepperSprayWeaponScript : SlashWeaponScript {
 	}
 	
 	public override void DoSlash(GameObject iTouchedGO, Vector3 iBeganPos, Vector3 iEndedPos) {
-		var ePos = iEndedPos;
-		Vector3 pos = ePos;
+		Vector3 pos = iEndedPos;
 		pos.z = -0.54f;
-		
-		Vector3 rotOffset = new Vector3(dragOffset.x, dragOffset.y, 0);
 		
 		pos = pos + (transform.rotation * (Vector3)dragOffset);
 		
@@ -142,7 +139,7 @@ public class PepperSprayWeaponScript : SlashWeaponScript {
 				var otherGo = icollider.gameObject;
 				explosionCoolDownTimer = explosionCoolDown;
 				
-				if ((otherGo.tag == "BodyPart") || (!canOnlySlashBoss)) {
+				if ((otherGo.tag == GHConst.TAG_BODY_PART) || (!canOnlySlashBoss)) {
 					var velo = icollider.rigidbody.velocity;
 					// Lifts the part to at least explosionForce upward, or adds it if already
 					// rising faster.
@@ -162,7 +159,7 @@ public class PepperSprayWeaponScript : SlashWeaponScript {
 					}
 
 					
-					if (otherGo.tag == "BodyPart") {
+					if (otherGo.tag == GHConst.TAG_BODY_PART) {
 						
 						GHTool.PlaySound(collideBossSounds, this.transform.position);
 						

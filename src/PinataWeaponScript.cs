@@ -45,14 +45,14 @@ public class PinataWeaponScript : WeaponScript {
 		var candyToCreate = candyToSpawn[weaponLevelInInt];
 		
 		// juiceOut is computed but never read.
-		bool juiceOut = (weaponLevelInInt == 1 && Random.value < 0.5);
+		bool juiceOut = (weaponLevelInInt == (int)WeaponLevel.Two && Random.value < 0.5);
 		
 		for (int i = 0; i < candyToCreate; i++) {
-			var randomXPos = new Vector3(Random.Range(-0.3f, 0.3f), Random.Range(0.0f, 0.2f), 0);
-			var torqueVector = Quaternion.Euler(0, 0, Random.Range(0, 360));
+			var randomOffset = new Vector3(Random.Range(-0.3f, 0.3f), Random.Range(0.0f, 0.2f), 0);
+			var randomRotation = Quaternion.Euler(0, 0, Random.Range(0, 360));
 			
 			if (candyPrefab != null) {
-				Instantiate(candyPrefab, iPosition + randomXPos, torqueVector);
+				Instantiate(candyPrefab, iPosition + randomOffset, randomRotation);
 			}
 		}
 

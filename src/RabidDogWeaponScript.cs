@@ -15,7 +15,7 @@ public class RabidDogWeaponScript : MeleeWeaponScript {
 	public float		stepForce = 0.25f;
 	
 	// biting
-	private Transform 	bossTran;
+	private Transform 	bossHead;
 	public tk2dSprite 	head;
 	public float 		distanceToBit = 1.0f;
 	public string 		mouthClosedImage = string.Empty;
@@ -40,7 +40,7 @@ public class RabidDogWeaponScript : MeleeWeaponScript {
 		base.Start();
 		transform.rotation = Quaternion.identity;
 		boss = PlayScene.instance.GetCurrentBoss();
-		bossTran = PlayScene.instance.GetBossHeadTransform();
+		bossHead = PlayScene.instance.GetBossHeadTransform();
 		StartCoroutine(WalkAround());
 	}
 	
@@ -52,9 +52,9 @@ public class RabidDogWeaponScript : MeleeWeaponScript {
 		currentBitTime += Time.deltaTime;
 		if (currentBitTime > timeBetweenBit) {
 			currentBitTime = 0;
-			if (bossTran == null)
-				bossTran = PlayScene.instance.GetBossHeadTransform();
-			if (Vector3.Distance(bossTran.position, headJoint.transform.position) < distanceToBit)
+			if (bossHead == null)
+				bossHead = PlayScene.instance.GetBossHeadTransform();
+			if (Vector3.Distance(bossHead.position, headJoint.transform.position) < distanceToBit)
 			{
 				FlipMouthImage();
 			} else {
@@ -69,18 +69,18 @@ public class RabidDogWeaponScript : MeleeWeaponScript {
 	protected void AimAtBoss() {
 		if (headJoint != null)
 		{
-			if (bossTran == null)
-				bossTran = PlayScene.instance.GetBossHeadTransform();
+			if (bossHead == null)
+				bossHead = PlayScene.instance.GetBossHeadTransform();
 			
 			// The 0.25 dead band keeps the dog from flipping back and forth when the boss head is
 			// nearly straight above it.
-			if (bossTran.position.x > headJoint.transform.position.x + 0.25f) {
+			if (bossHead.position.x > headJoint.transform.position.x + 0.25f) {
 				LookLeft(false);				
-			} else if (bossTran.position.x < headJoint.transform.position.x - 0.25f) {
+			} else if (bossHead.position.x < headJoint.transform.position.x - 0.25f) {
 				LookLeft(true);
 			}
 			
-			Vector3 orientLook = bossTran.position - headJoint.transform.position;
+			Vector3 orientLook = bossHead.position - headJoint.transform.position;
 			// When facing right the body scale is mirrored, so the look direction is mirrored too
 			// and the scale is briefly unflipped while the head rotation is set, then restored.
 			if (!lookingLeft) {

@@ -15,8 +15,7 @@ public class RainArrowsWeaponScript : ArrowWeaponScript {
 		transform.position = pos;
 		transform.rotation = Quaternion.identity;
 		
-		Vector3 angle = new Vector3();
-		angle = Quaternion.identity.eulerAngles;
+		Vector3 angle = Quaternion.identity.eulerAngles;
 		angle.x = -90f;
 		// The child models get a random turn about y, so arrows look different from one another.
 		angle.y = Random.Range(-90, 90);

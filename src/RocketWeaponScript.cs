@@ -25,7 +25,7 @@ public class RocketWeaponScript : ArrowWeaponScript
 	public virtual void DoExplosionWithDamage( float iRadius, float iPower, float iUpwardMult, Vector3 iPosition )
 	{
 		Vector3 position = iPosition;
-        if (explosionPSInFrontOfBoss == true)
+        if (explosionPSInFrontOfBoss)
         {
             position.z = -0.54f;
         }

@@ -17,14 +17,14 @@ public class SantaSleighWeaponManagerScript : WeaponManager {
 
         // Creation is allowed under the cap, when the cap is negative, or when the cap does not
         // block creation.
-        if (currentWeaponCount < maximumCount[weaponLevel] || maximumCount[weaponLevel] < 0 || (maxCountPreventsCreation == false))
+        if (currentWeaponCount < maximumCount[weaponLevel] || maximumCount[weaponLevel] < 0 || !maxCountPreventsCreation)
         {
             allowToCreate = true;
         }
 
         // At a positive cap that does not block creation, an older weapon of this kind is removed
         // to make room.
-        if (allowToCreate && maximumCount[weaponLevel] > 0 && (currentWeaponCount >= maximumCount[weaponLevel]) && maxCountPreventsCreation == false && weaponPrefab.GetComponent<WeaponScript>() != null)
+        if (allowToCreate && maximumCount[weaponLevel] > 0 && (currentWeaponCount >= maximumCount[weaponLevel]) && !maxCountPreventsCreation && weaponPrefab.GetComponent<WeaponScript>() != null)
         {
             WeaponManagerHandler.RemoveWeaponGO(weaponID, weaponPrefab.GetComponent<WeaponScript>().destroyTime);
         }
@@ -62,13 +62,13 @@ public class SantaSleighWeaponManagerScript : WeaponManager {
 				 * to be recreated when it goes off the top-left corner. This should
 				 * not be done when the prefab is in the middle of playscene!
 				 */
-				Vector3 iBeganPosition = Vector3.zero;
-				Vector3 iEndedPosition = Vector3.zero;
+				Vector3 launchVector = Vector3.zero;
+				Vector3 spawnPosition = Vector3.zero;
 				// The spawn offset is 1.5 times the camera's half height and that times the
 				// aspect, e.g. size 10 at aspect 1.5 gives (22.5, 15).
 				float camHeight = PlayScene.instance.mainCamera.orthographicSize * 1.5f;
-				float heightToWidthRatio = PlayScene.instance.mainCamera.aspect;
-				float camWidth = camHeight * heightToWidthRatio;
+				float aspect = PlayScene.instance.mainCamera.aspect;
+				float camWidth = camHeight * aspect;
 				Vector3 toSpawnOffSet = new Vector3(camWidth, camHeight, 0);
 				
 				/**
@@ -80,10 +80,10 @@ public class SantaSleighWeaponManagerScript : WeaponManager {
 				}
 				// The launch direction runs from the spawn offset to the touch point, shifted by
 				// the same offset.
-				iBeganPosition = iEndedPos - toSpawnOffSet;
-				iEndedPosition = toSpawnOffSet; // Sets the ends position to where we want to Instantiate santa
-				weaponScript.InitWeaponScript(iEndedPosition, GetWeaponLevel());
-				LaunchWeapon(weaponScript, iBeganPosition, launchForce, tapToAutoAim);
+				launchVector = iEndedPos - toSpawnOffSet;
+				spawnPosition = toSpawnOffSet; // Sets the ends position to where we want to Instantiate santa
+				weaponScript.InitWeaponScript(spawnPosition, GetWeaponLevel());
+				LaunchWeapon(weaponScript, launchVector, launchForce, tapToAutoAim);
             }
         }
 		return weaponScript;
@@ -91,9 +91,7 @@ public class SantaSleighWeaponManagerScript : WeaponManager {
 	
     protected override void LaunchWeapon(WeaponScript iWeaponScript, Vector3 iLaunchVector, float iLaunchForce, bool iTapToAutoAim)
     {
-		Vector3 launchVector = Vector3.zero;
-		
-		launchVector = iLaunchVector;
+		Vector3 launchVector = iLaunchVector;
 		
 		// A sleigh heading right is mirrored so it faces its travel.
 		if (launchVector.x > 0) 
@@ -101,8 +99,8 @@ public class SantaSleighWeaponManagerScript : WeaponManager {
 			GHTool.ScaleBy(iWeaponScript.gameObject, new Vector3(-1, 1,1), 0);
 		}
 		
-		// Only at level 1, half the sleighs wave and fly slower by santaSlowdown.
-		if (GetWeaponLevel() == 1 && Random.value < 0.5) 
+		// Only at level Two, half the sleighs wave and fly slower by santaSlowdown.
+		if (GetWeaponLevel() == (int)WeaponLevel.Two && Random.value < 0.5) 
 		{
 			SantaSleighWeaponScript santaSleigh =  iWeaponScript.gameObject.GetComponent<SantaSleighWeaponScript>();
 			santaSleigh.enableWavingSanta();

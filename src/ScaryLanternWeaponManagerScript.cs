@@ -16,12 +16,12 @@ public class ScaryLanternWeaponManagerScript : WeaponManager
         int weaponLevel = GetWeaponLevel();
         bool allowToCreate = false;
 
-        if (currentWeaponCount < maximumCount[weaponLevel] || maximumCount[weaponLevel] < 0 || (maxCountPreventsCreation == false))
+        if (currentWeaponCount < maximumCount[weaponLevel] || maximumCount[weaponLevel] < 0 || !maxCountPreventsCreation)
         {
             allowToCreate = true;
         }
 
-        if (allowToCreate && maximumCount[weaponLevel] > 0 && (currentWeaponCount >= maximumCount[weaponLevel]) && maxCountPreventsCreation == false && weaponPrefab.GetComponent<WeaponScript>() != null)
+        if (allowToCreate && maximumCount[weaponLevel] > 0 && (currentWeaponCount >= maximumCount[weaponLevel]) && !maxCountPreventsCreation && weaponPrefab.GetComponent<WeaponScript>() != null)
         {
             WeaponManagerHandler.RemoveWeaponGO(weaponID, weaponPrefab.GetComponent<WeaponScript>().destroyTime);
         }
@@ -49,21 +49,19 @@ public class ScaryLanternWeaponManagerScript : WeaponManager
 				// A drag longer than 0.03 units counts as a swipe; shorter ones count as taps.
 				Vector3 launchVector = iEndedPos - iBeganPos;
 				Vector3 camPosition = PlayScene.instance.mainCamera.transform.position;
-				Vector3 launchVectorNormalized = Vector3.zero;
 				
-				Vector3 iBeganPosition = Vector3.zero;
+				Vector3 spawnPosition = Vector3.zero;
 				
 				if (launchVector.magnitude > 0.03f)
 				{
 					/*
 					 * Swiped
 					 */
-					launchVectorNormalized = launchVector;
 					
 					/**
 					 * Moves the spawn up to stop the collider from detecting a touch
 					 */
-					iBeganPosition = iEndedPos + launchVectorNormalized.normalized * -3f;
+					spawnPosition = iEndedPos + launchVector.normalized * -3f;
 					
 				}
 				else
@@ -90,15 +88,14 @@ public class ScaryLanternWeaponManagerScript : WeaponManager
 					{
 						launchVector = launchVector * -1f;
 					}
-					launchVectorNormalized = launchVector;
 					
 					/**
 					 * Doesn't work in protrait so no modifications made here
 					 */
-					iBeganPosition = camPosition + launchVectorNormalized.normalized * -3f;	
+					spawnPosition = camPosition + launchVector.normalized * -3f;	
 				}
 				
-				weaponScript.InitWeaponScript(iBeganPosition, GetWeaponLevel());
+				weaponScript.InitWeaponScript(spawnPosition, GetWeaponLevel());
 				LaunchWeapon(weaponScript, launchVector, launchForce, tapToAutoAim);
 				
 				
@@ -110,14 +107,10 @@ public class ScaryLanternWeaponManagerScript : WeaponManager
 	
 	protected override void LaunchWeapon(WeaponScript iWeaponScript, Vector3 iLaunchVector, float iLaunchForce, bool iTapToAutoAim)
     {
-		Vector3 launchVector = Vector3.zero;
-		
-		launchVector = iLaunchVector;
-		
-		iWeaponScript.rigidbody.AddForce(launchVector.normalized * iLaunchForce, ForceMode.Impulse);
+		iWeaponScript.rigidbody.AddForce(iLaunchVector.normalized * iLaunchForce, ForceMode.Impulse);
 		
 		// Add more spin
-		iWeaponScript.rigidbody.AddTorque( Vector3.forward * iLaunchForce * (float)torqueMultiplier, ForceMode.Impulse);	
+		iWeaponScript.rigidbody.AddTorque( Vector3.forward * iLaunchForce * torqueMultiplier, ForceMode.Impulse);	
 	}
 	
 }

@@ -20,11 +20,11 @@ public class TeapotWeaponScript : ShardMakerWeaponScript
 
     protected int coffeeCount;
     protected float screenWidth;
-    protected GameObject coffeeSteamPrefab;
-    protected GameObject coffeeLiquidPrefab;
-    protected GameObject coffeeLiquidFastPrefab;
-    protected ParticleSystem coffeeLiquidPrefabPS;
-    protected ParticleSystem coffeeLiquidFastPrefabPS;
+    protected GameObject coffeeSteam;
+    protected GameObject coffeeLiquid;
+    protected GameObject coffeeLiquidFast;
+    protected ParticleSystem coffeeLiquidPS;
+    protected ParticleSystem coffeeLiquidFastPS;
     protected bool spillReady = true;
     protected int spillTimeCount = 3;
     private Vector3 cupPosition = Vector3.zero;
@@ -59,39 +59,39 @@ public class TeapotWeaponScript : ShardMakerWeaponScript
         base.Start();
         if (steamPrefab != null)
         {
-            coffeeSteamPrefab = PlayScene.instance.InstantiateManagedGO(steamPrefab, cupPosition, Quaternion.identity);
+            coffeeSteam = PlayScene.instance.InstantiateManagedGO(steamPrefab, cupPosition, Quaternion.identity);
         }
 
         if (spillingPrefab != null)
         {
-            coffeeLiquidPrefab = PlayScene.instance.InstantiateManagedGO(spillingPrefab, cupPosition, Quaternion.identity);
+            coffeeLiquid = PlayScene.instance.InstantiateManagedGO(spillingPrefab, cupPosition, Quaternion.identity);
         }
 
-        if (coffeeLiquidPrefab != null)
+        if (coffeeLiquid != null)
         {
-            coffeeLiquidPrefabPS = (ParticleSystem)coffeeLiquidPrefab.GetComponent("ParticleSystem");
+            coffeeLiquidPS = (ParticleSystem)coffeeLiquid.GetComponent("ParticleSystem");
         }
 
-        if (coffeeLiquidPrefabPS != null)
+        if (coffeeLiquidPS != null)
         {
             // Both particle systems start silent; SpillCoffee turns emission on only while the pot
             // is tipped.
-            coffeeLiquidPrefabPS.enableEmission = false;
+            coffeeLiquidPS.enableEmission = false;
         }
 
         if (spillingFastPrefab != null)
         {
-            coffeeLiquidFastPrefab = PlayScene.instance.InstantiateManagedGO(spillingFastPrefab, cupPosition, Quaternion.identity);
+            coffeeLiquidFast = PlayScene.instance.InstantiateManagedGO(spillingFastPrefab, cupPosition, Quaternion.identity);
         }
 
-        if (coffeeLiquidFastPrefab != null)
+        if (coffeeLiquidFast != null)
         {
-            coffeeLiquidFastPrefabPS = (ParticleSystem)coffeeLiquidFastPrefab.GetComponent("ParticleSystem");
+            coffeeLiquidFastPS = (ParticleSystem)coffeeLiquidFast.GetComponent("ParticleSystem");
         }
 
-        if (coffeeLiquidFastPrefabPS != null)
+        if (coffeeLiquidFastPS != null)
         {
-            coffeeLiquidFastPrefabPS.enableEmission = false;
+            coffeeLiquidFastPS.enableEmission = false;
         }
     }
 
@@ -106,19 +106,19 @@ public class TeapotWeaponScript : ShardMakerWeaponScript
             else
                 cupPosition = gameObject.transform.position;
             SpillCoffee();
-            if (coffeeSteamPrefab != null)
+            if (coffeeSteam != null)
             {
-                coffeeSteamPrefab.transform.position = cupPosition;
+                coffeeSteam.transform.position = cupPosition;
             }
 
-            if (coffeeLiquidPrefab != null)
+            if (coffeeLiquid != null)
             {
-                coffeeLiquidPrefab.transform.position = cupPosition;
+                coffeeLiquid.transform.position = cupPosition;
             }
 
-            if (coffeeLiquidFastPrefab != null)
+            if (coffeeLiquidFast != null)
             {
-                coffeeLiquidFastPrefab.transform.position = cupPosition;
+                coffeeLiquidFast.transform.position = cupPosition;
             }
         }
 
@@ -195,27 +195,27 @@ public class TeapotWeaponScript : ShardMakerWeaponScript
             // Euler z of 90..270 means the spout points downward, e.g. 180 is fully upside down.
             if (teapotTilt >= 90 && teapotTilt <= 270 && spillingPrefab != null)
             {
-                if (coffeeLiquidFastPrefabPS != null)
+                if (coffeeLiquidFastPS != null)
                 {
                     // sqrMagnitude is compared directly, so fastSpillSpeed is a squared speed: 2
                     // means about 1.41 units per second.
                     if (theTransform.rigidbody.velocity.sqrMagnitude >= fastSpillSpeed)
                     {
-                        coffeeLiquidFastPrefabPS.enableEmission = true;
+                        coffeeLiquidFastPS.enableEmission = true;
                     }
                     else
                     {
-                        if (coffeeLiquidPrefabPS != null)
+                        if (coffeeLiquidPS != null)
                         {
-                            coffeeLiquidPrefabPS.enableEmission = true;
+                            coffeeLiquidPS.enableEmission = true;
                         }
                     }
                 }
                 else
                 {
-                    if (coffeeLiquidPrefabPS != null)
+                    if (coffeeLiquidPS != null)
                     {
-                        coffeeLiquidPrefabPS.enableEmission = true;
+                        coffeeLiquidPS.enableEmission = true;
                     }
                 }
                 // spillReady is cleared on both paths so the timer below always sets it back after
@@ -225,13 +225,13 @@ public class TeapotWeaponScript : ShardMakerWeaponScript
             }
             else
             {
-                if (coffeeLiquidPrefabPS != null)
+                if (coffeeLiquidPS != null)
                 {
-                    coffeeLiquidPrefabPS.enableEmission = false;
+                    coffeeLiquidPS.enableEmission = false;
                 }
-                if (coffeeLiquidFastPrefabPS != null)
+                if (coffeeLiquidFastPS != null)
                 {
-                    coffeeLiquidFastPrefabPS.enableEmission = false;
+                    coffeeLiquidFastPS.enableEmission = false;
                 }
                 spillReady = false;
             }
@@ -245,10 +245,10 @@ public class TeapotWeaponScript : ShardMakerWeaponScript
         // factor 3 that is about one pour every 0.3 s of tilting.
         if (coffeeLiquidWeapon != null && spillTimeCount >= spillWeaponFactor)
         {	
-			GameObject aShape = WeaponManagerHandler.InstantiateWeapon(coffeeLiquidWeapon, false) ;	
-			if( aShape )
+			GameObject aLiquidGO = WeaponManagerHandler.InstantiateWeapon(coffeeLiquidWeapon, false) ;	
+			if( aLiquidGO )
 			{
-				aShape.transform.position = cupPosition ;
+				aLiquidGO.transform.position = cupPosition ;
 			}
             spillTimeCount = 0;
             coffeeCount++;
@@ -257,19 +257,19 @@ public class TeapotWeaponScript : ShardMakerWeaponScript
             if (coffeeCount >= coffeeAmount)
             {
                 destroyPSPrefab = emptyExplosionPS;
-                if (coffeeSteamPrefab != null)
+                if (coffeeSteam != null)
                 {
-                    Destroy(coffeeSteamPrefab);
+                    Destroy(coffeeSteam);
                 }
 
-                if (coffeeLiquidPrefab != null)
+                if (coffeeLiquid != null)
                 {
-                    Destroy(coffeeLiquidPrefab);
+                    Destroy(coffeeLiquid);
                 }
 
-                if (coffeeLiquidFastPrefab != null)
+                if (coffeeLiquidFast != null)
                 {
-                    Destroy(coffeeLiquidFastPrefab);
+                    Destroy(coffeeLiquidFast);
                 }
             }
         }
@@ -301,8 +301,8 @@ public class TeapotWeaponScript : ShardMakerWeaponScript
         // applied is the iForce argument.
         if (explosionForce > 1)
         {
-            Collider[] collision = Physics.OverlapSphere(iPosition, iRadius);
-            foreach (Collider hit in collision)
+            Collider[] hitColliders = Physics.OverlapSphere(iPosition, iRadius);
+            foreach (Collider hit in hitColliders)
             {
                 if (hit == null)
                     continue;
@@ -329,9 +329,9 @@ public class TeapotWeaponScript : ShardMakerWeaponScript
 
                 // Shards scatter ±0.3 in x and 0..0.6 upward in y around the burst point, at a
                 // fixed depth of -0.54.
-                float zRange = 0.6f;
-                aPos.x += (UnityEngine.Random.value - 0.5f) * zRange;
-                aPos.y += UnityEngine.Random.value * zRange;
+                float scatterRange = 0.6f;
+                aPos.x += (UnityEngine.Random.value - 0.5f) * scatterRange;
+                aPos.y += UnityEngine.Random.value * scatterRange;
                 aPos.z = -0.54f;
 
                 aShardGO.transform.position = aPos;
@@ -347,19 +347,19 @@ public class TeapotWeaponScript : ShardMakerWeaponScript
     /// </summary>
     protected override void OnDestroy()
     {
-        if (coffeeSteamPrefab != null)
+        if (coffeeSteam != null)
         {
-            Destroy(coffeeSteamPrefab);
+            Destroy(coffeeSteam);
         }
 
-        if (coffeeLiquidPrefab != null)
+        if (coffeeLiquid != null)
         {
-            Destroy(coffeeLiquidPrefab);
+            Destroy(coffeeLiquid);
         }
 
-        if (coffeeLiquidFastPrefab != null)
+        if (coffeeLiquidFast != null)
         {
-            Destroy(coffeeLiquidFastPrefab);
+            Destroy(coffeeLiquidFast);
         }
         base.OnDestroy();
     }       

@@ -11,7 +11,7 @@ public class TeethToyWeaponScript : WeaponScript
 
     public float jumpTime = 1f;
     protected bool isGrounded = true;
-    protected bool directionflag;
+    protected bool facingRight;
 
     public int jumpFource = 500;
     public int jumpForwardForce = 500;
@@ -68,7 +68,7 @@ public class TeethToyWeaponScript : WeaponScript
                 {
                     GetComponent<Rigidbody>().AddForce(boss.body.transform.position - theTransform.position, ForceMode.VelocityChange);
                 }
-                else if (directionflag)
+                else if (facingRight)
                 {
                     gameObject.GetComponent<Rigidbody>().AddForce(jumpForwardForce, 0, 0);
                     gameObject.GetComponent<Rigidbody>().AddForce(0, jumpFource, 0);
@@ -96,19 +96,19 @@ public class TeethToyWeaponScript : WeaponScript
                     Vector3 relative_Pos = target_pos - transform.position;
                     // Flip the x scale only when the side changes, so the sprite turns once per
                     // crossing.
-                    if (target_pos.x > transform.position.x && !directionflag)
+                    if (target_pos.x > transform.position.x && !facingRight)
                     {
-                        Vector3 ez = transform.localScale;
-                        ez.x *= -1;
-                        transform.localScale = ez;
-                        directionflag = true;
+                        Vector3 scale = transform.localScale;
+                        scale.x *= -1;
+                        transform.localScale = scale;
+                        facingRight = true;
                     }
-                    else if (target_pos.x < transform.position.x && directionflag)
+                    else if (target_pos.x < transform.position.x && facingRight)
                     {
-                        Vector3 ee = transform.localScale;
-                        ee.x *= -1;
-                        transform.localScale = ee;
-                        directionflag = false;
+                        Vector3 scale = transform.localScale;
+                        scale.x *= -1;
+                        transform.localScale = scale;
+                        facingRight = false;
                     }
                     // Looks along the boss direction with -Z as up, then clears x/y of the
                     // quaternion so only the z part stays; the result is not re-normalized.
@@ -123,10 +123,8 @@ public class TeethToyWeaponScript : WeaponScript
 
 	protected override void OnCollisionEnter(Collision collision)
 	{
-        float impactForce = collision.relativeVelocity.sqrMagnitude;
-		
 		// hasCollidedBoss blocks repeat hits until RunHitCoolDownTimer clears it.
-		if ( collision.gameObject.tag == "BodyPart" && !hasCollidedBoss ) 
+		if ( collision.gameObject.tag == GHConst.TAG_BODY_PART && !hasCollidedBoss ) 
 		{
             Jumptimestamp = UnityEngine.Time.time;
             hasCollidedBoss = true;

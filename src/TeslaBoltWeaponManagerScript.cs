@@ -17,9 +17,9 @@ public class TeslaBoltWeaponManagerScript : GunWeaponManager
         // The bolt collider starts off; a body-part hit turns it off again and marks the boss as
         // being shocked.
         boltCollider.collider.enabled = false;
-        boltCollider.onTriggerEnter += new ColliderDelegate.OnTriggerDelegate(OnTriggerEnterHandler);
-        lightningCollider.onTriggerEnter += new ColliderDelegate.OnTriggerDelegate(ShockBoss);
-        lightningCollider.onTriggerExit += new ColliderDelegate.OnTriggerDelegate(StopShockBoss);
+        boltCollider.onTriggerEnter += OnTriggerEnterHandler;
+        lightningCollider.onTriggerEnter += ShockBoss;
+        lightningCollider.onTriggerExit += StopShockBoss;
     }
 
     private void OnTriggerEnterHandler(Collider collider)
@@ -103,8 +103,8 @@ public class TeslaBoltWeaponManagerScript : GunWeaponManager
 	                // cancelling.
 	                flipScale = -1.0f;
 	            }
-	            Vector3 tmp = theTransform.localScale;
-	            theTransform.localScale = new Vector3(flipScale * Mathf.Abs(tmp.x), tmp.y, tmp.z);
+	            Vector3 scale = theTransform.localScale;
+	            theTransform.localScale = new Vector3(flipScale * Mathf.Abs(scale.x), scale.y, scale.z);
 			}
             // Holding starts a delay before auto-fire on move; tapping fires on release if manual
             // firing is allowed.
@@ -142,7 +142,7 @@ public class TeslaBoltWeaponManagerScript : GunWeaponManager
             fireFlag = false;
             if (WeaponTrigger != null)
             {
-                if (TriggerRotated == true)
+                if (TriggerRotated)
                 {
                     WeaponTrigger.transform.Rotate(0f, 0f, flipScale * Mathf.Abs(TriggerRotation));
                     TriggerRotated = false;
@@ -156,7 +156,7 @@ public class TeslaBoltWeaponManagerScript : GunWeaponManager
             theTransform.position = GHConst.POS_OFF_SCREEN;	
             if (WeaponTrigger != null)
             {
-                if (TriggerRotated == true)
+                if (TriggerRotated)
                 {
                     WeaponTrigger.transform.Rotate(0f, 0f, flipScale * Mathf.Abs(TriggerRotation));
                     TriggerRotated = false;

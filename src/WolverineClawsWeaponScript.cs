@@ -23,13 +23,13 @@ public class WolverineClawsWeaponScript : WeaponScript
 		Vector3 aRotVec = Vector3.zero;
 		// With int arguments Random.Range excludes the max, so the tilt is a whole number from 30
 		// to 49.
-		float aRotY = UnityEngine.Random.Range(30, 50);
+		float aRotZ = UnityEngine.Random.Range(30, 50);
 		aNewClawCut.transform.position = clawCenter.transform.position + Vector3.up;
 		// A coin flip picks the side: on the right the cut tilts by -30..-49 degrees, on the left
 		// by +40..+49.
 		if (UnityEngine.Random.value > 0.5f)
 		{
-			aRotVec.z = -aRotY;
+			aRotVec.z = -aRotZ;
 			aNewClawCut.transform.position += Vector3.right;
 		}
 		else
