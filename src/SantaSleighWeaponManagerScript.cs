@@ -81,7 +81,7 @@ public class SantaSleighWeaponManagerScript : WeaponManager {
 				// The launch direction runs from the spawn offset to the touch point, shifted by
 				// the same offset.
 				launchVector = iEndedPos - toSpawnOffSet;
-				spawnPosition = toSpawnOffSet; // Sets the ends position to where we want to Instantiate santa
+				spawnPosition = toSpawnOffSet; // Where santa is instantiated
 				weaponScript.InitWeaponScript(spawnPosition, GetWeaponLevel());
 				LaunchWeapon(weaponScript, launchVector, launchForce, tapToAutoAim);
             }
